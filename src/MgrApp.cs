@@ -90,8 +90,8 @@ public class MgrApp : Singleton<MgrApp> {
 		shopJsonString += "}, ";
 		shopJsonString += "}";
 		PlayerPrefs.SetString("GameData", shopJsonString);		
-		// ExistData is set to 1 on every save.
-		PlayerPrefs.SetInt("ExistData", 1);
+		// ExistData follows state, so only a save of a game in progress offers Continue.
+		PlayerPrefs.SetInt("ExistData", gameData.state);
 		Debug.Log("SaveData " + shopJsonString);
 	}
 
