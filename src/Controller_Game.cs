@@ -623,8 +623,8 @@ public class Controller_Game : MonoBehaviour
     {
         Singleton<SoundManager>.Instance.PlayEffect("s01_01");
         //소리가 켜져있는 상태
-        Singleton<MgrApp>.Instance.gameData.sound = 0;
-        // In gameData.sound, 0 means on and 1 means off.
+        Singleton<MgrApp>.Instance.gameData.sound = 1;
+        // In gameData.sound, 1 means on and 0 means off, as MgrApp.SetSound reads it.
         Singleton<MgrApp>.Instance.SetSound();
         SetSoundButton();
     }
@@ -632,14 +632,14 @@ public class Controller_Game : MonoBehaviour
     public void ClickSoundOff()//off가 눌렸으니 소리 꺼진거니까.
     {
         Singleton<SoundManager>.Instance.PlayEffect("s01_01");
-        Singleton<MgrApp>.Instance.gameData.sound = 1;
+        Singleton<MgrApp>.Instance.gameData.sound = 0;
         Singleton<MgrApp>.Instance.SetSound();
         SetSoundButton();
     }
 
     private void SetSoundButton()
     {
-        if (Singleton<MgrApp>.Instance.gameData.sound == 0)
+        if (Singleton<MgrApp>.Instance.gameData.sound != 0)
         {
             //소리 켜짐, OFF버튼
             view.objSoundOn.SetActive(false);
