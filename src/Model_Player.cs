@@ -412,9 +412,9 @@ public class Model_Player : MonoBehaviour
             }
         }
         else if ( bJump ){
-            // During a roll the player moves 8 units per second along its local x, so a flipped
+            // During a roll the player moves 8 units per second the way it faces, so a flipped
             // scale rolls it to the left.
-            myTransform.Translate(8 * Time.smoothDeltaTime, 0, 0);
+            myTransform.Translate(8 * Time.smoothDeltaTime * myTransform.localScale.x, 0, 0);
         }
     }
 
