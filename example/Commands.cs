@@ -62,6 +62,13 @@ public static class Commands
 
 	static float Seconds(string word) { return float.Parse(word, CultureInfo.InvariantCulture); }
 
+	/// <summary>A position typed as x,y.</summary>
+	static Vector3 Position(string word)
+	{
+		string[] xy = word.Split(',');
+		return new Vector3(Seconds(xy[0]), Seconds(xy[1]), 0);
+	}
+
 	/// <summary>
 	/// Taps the button on screen wired to Type.Method; a method no button is wired to (a service or
 	/// a script's own call) runs on the live instance.
@@ -69,8 +76,9 @@ public static class Commands
 	static void Call(string target, string[] args)
 	{
 		string[] parts = target.Split('.');
-		List<SceneButton> buttons = Engine.FindObjects<SceneButton>(true).FindAll(b => b.target.GetType().Name == parts[0] && b.method == parts[1]);
-		if (buttons.Count > 0)
+		string name = parts[parts.Length - 1];
+		List<SceneButton> buttons = Engine.FindObjects<SceneButton>(true).FindAll(b => b.target.GetType().Name == parts[0] && b.method == name);
+		if (buttons.Count > 0 && parts.Length == 2)
 		{
 			SceneButton button = buttons.Find(b => b.OnScreen);
 			if (button == null) Engine.Print(target + ": its button is not on screen");
@@ -78,9 +86,10 @@ public static class Commands
 		}
 		else
 		{
-			Type type = FindType(parts[0]);
-			MethodInfo method = type.GetMethods().First(m => m.Name == parts[1] && m.GetParameters().Length >= args.Length);
-			object result = Invoke(method.IsStatic ? null : Instance(type), method, args);
+			object owner = Inspect(target.Substring(0, target.Length - name.Length - 1));
+			Type type = owner == null ? FindType(parts[0]) : owner.GetType();
+			MethodInfo method = type.GetMethods().First(m => m.Name == name && m.GetParameters().Length >= args.Length);
+			object result = Invoke(method.IsStatic ? null : owner, method, args);
 			if (method.ReturnType != typeof(void)) Engine.Print(target + " = " + Format(result));
 		}
 		Engine.Frame();
@@ -91,7 +100,9 @@ public static class Commands
 		ParameterInfo[] parameters = method.GetParameters();
 		object[] values = new object[parameters.Length];
 		for (int i = 0; i < parameters.Length; i++)
-			values[i] = i < args.Length ? Convert.ChangeType(args[i], parameters[i].ParameterType, CultureInfo.InvariantCulture) : parameters[i].DefaultValue;
+			values[i] = i >= args.Length ? parameters[i].DefaultValue
+				: parameters[i].ParameterType == typeof(Vector3) ? Position(args[i])
+				: Convert.ChangeType(args[i], parameters[i].ParameterType, CultureInfo.InvariantCulture);
 		try
 		{
 			return method.Invoke(target, values);
@@ -158,7 +169,7 @@ public static class Commands
 		return alpha;
 	}
 
-	/// <summary>The value of Type.member, or of a longer path of members.</summary>
+	/// <summary>The value of Type.member, or of a longer path of members and list indexes.</summary>
 	public static object Inspect(string path)
 	{
 		string[] parts = path.Split('.');
@@ -166,6 +177,12 @@ public static class Commands
 		object value = Instance(type);
 		for (int i = 1; i < parts.Length; i++)
 		{
+			int index;
+			if (value is IList && int.TryParse(parts[i], out index))
+			{
+				value = ((IList)value)[index];
+				continue;
+			}
 			Type owner = value == null ? type : value.GetType();
 			BindingFlags flags = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static | BindingFlags.FlattenHierarchy;
 			FieldInfo field = owner.GetField(parts[i], flags);
