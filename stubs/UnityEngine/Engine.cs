@@ -26,7 +26,7 @@ namespace UnityEngine
 		static readonly List<Behaviour> pendingStart = new List<Behaviour>();
 		static readonly List<Coroutine> coroutines = new List<Coroutine>();
 		static readonly List<Object> toDestroy = new List<Object>();
-		static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
+		static readonly Dictionary<(Type, string, int), MethodInfo> methods = new Dictionary<(Type, string, int), MethodInfo>();
 		static readonly Dictionary<Type, FieldInfo[]> fields = new Dictionary<Type, FieldInfo[]>();
 		static List<GameObject> built;
 		static string sceneToLoad;
@@ -220,7 +220,7 @@ namespace UnityEngine
 		/// <summary>Finds a script's method by name and parameter count, private ones and base classes included.</summary>
 		internal static MethodInfo FindMethod(Type type, string name, int parameters = 0)
 		{
-			string key = type.FullName + ":" + name + ":" + parameters;
+			var key = (type, name, parameters);
 			MethodInfo found;
 			if (methods.TryGetValue(key, out found)) return found;
 			for (Type t = type; found == null && t != null && t != typeof(MonoBehaviour) && t != typeof(Behaviour); t = t.BaseType)

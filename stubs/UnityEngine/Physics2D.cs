@@ -24,14 +24,11 @@ namespace UnityEngine
 	{
 		public Vector2 size = new Vector2(1, 1);
 
-		internal bool Overlaps(BoxCollider2D other)
+		/// <summary>The box in the world: centre and half size, under the transform's scale.</summary>
+		internal Rect Bounds()
 		{
-			Vector3 a = transform.position, b = other.transform.position;
-			Vector3 sa = transform.lossyScale, sb = other.transform.lossyScale;
-			float ax = a.x + offset.x * sa.x, ay = a.y + offset.y * sa.y;
-			float bx = b.x + other.offset.x * sb.x, by = b.y + other.offset.y * sb.y;
-			return Math.Abs(ax - bx) * 2 < Math.Abs(size.x * sa.x) + Math.Abs(other.size.x * sb.x)
-				&& Math.Abs(ay - by) * 2 < Math.Abs(size.y * sa.y) + Math.Abs(other.size.y * sb.y);
+			Vector3 position = transform.position, scale = transform.lossyScale;
+			return new Rect(position.x + offset.x * scale.x, position.y + offset.y * scale.y, Math.Abs(size.x * scale.x) / 2, Math.Abs(size.y * scale.y) / 2);
 		}
 	}
 
@@ -78,7 +75,7 @@ namespace UnityEngine
 
 	static class PhysicsWorld
 	{
-		static HashSet<KeyValuePair<BoxCollider2D, BoxCollider2D>> touching = new HashSet<KeyValuePair<BoxCollider2D, BoxCollider2D>>();
+		static HashSet<(BoxCollider2D, BoxCollider2D)> touching = new HashSet<(BoxCollider2D, BoxCollider2D)>();
 
 		internal static void Clear() { touching.Clear(); }
 
@@ -90,22 +87,24 @@ namespace UnityEngine
 			foreach (Rigidbody2D body in Engine.FindObjects<Rigidbody2D>()) body.Step(dt);
 
 			List<BoxCollider2D> colliders = Engine.FindObjects<BoxCollider2D>().FindAll(c => c.enabled);
-			HashSet<KeyValuePair<BoxCollider2D, BoxCollider2D>> now = new HashSet<KeyValuePair<BoxCollider2D, BoxCollider2D>>();
-			List<KeyValuePair<BoxCollider2D, BoxCollider2D>> entered = new List<KeyValuePair<BoxCollider2D, BoxCollider2D>>();
+			Rect[] bounds = colliders.ConvertAll(c => c.Bounds()).ToArray();
+			HashSet<(BoxCollider2D, BoxCollider2D)> now = new HashSet<(BoxCollider2D, BoxCollider2D)>();
+			List<(BoxCollider2D, BoxCollider2D)> entered = new List<(BoxCollider2D, BoxCollider2D)>();
 			for (int i = 0; i < colliders.Count; i++)
 				for (int j = i + 1; j < colliders.Count; j++)
 				{
 					BoxCollider2D a = colliders[i], b = colliders[j];
-					if (a.gameObject == b.gameObject || !a.Overlaps(b)) continue;
-					KeyValuePair<BoxCollider2D, BoxCollider2D> pair = new KeyValuePair<BoxCollider2D, BoxCollider2D>(a, b);
+					Rect p = bounds[i], q = bounds[j];
+					if (Math.Abs(p.x - q.x) >= p.width + q.width || Math.Abs(p.y - q.y) >= p.height + q.height || a.gameObject == b.gameObject) continue;
+					(BoxCollider2D, BoxCollider2D) pair = (a, b);
 					now.Add(pair);
 					if (!touching.Contains(pair)) entered.Add(pair);
 				}
 			touching = now;
 
-			foreach (KeyValuePair<BoxCollider2D, BoxCollider2D> pair in entered)
+			foreach ((BoxCollider2D, BoxCollider2D) pair in entered)
 			{
-				BoxCollider2D a = pair.Key, b = pair.Value;
+				BoxCollider2D a = pair.Item1, b = pair.Item2;
 				if (!Live(a) || !Live(b)) continue;
 				if (a.isTrigger || b.isTrigger)
 				{
