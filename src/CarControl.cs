@@ -60,7 +60,7 @@ public class CarControl : MonoBehaviour
 
         imagedeathCity.transform.DOLocalMoveX(-19f, 8).SetEase(Ease.Linear);
 
-        yield return new WaitForSeconds(6);
+        yield return new WaitForSeconds(4);
         // Stops carPos following in FixedUpdate, so from here the car is carried only by the wheel
         // motors.
         StartCoroutine(CarFrontMove(carSpeed));
