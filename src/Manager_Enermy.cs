@@ -242,8 +242,7 @@ public class Manager_Enermy : MonoBehaviour
         }
         else
         {
-            // When a slot is empty (-1), the shortfall is filled with the previous type; this can
-            // run more than once and overshoot the total.
+            // When a slot is empty (-1), the shortfall is filled with the previous type, once.
             if (totalCountEnermy != _sum)
             {
                 _plusCount = totalCountEnermy - _sum;
@@ -251,6 +250,7 @@ public class Manager_Enermy : MonoBehaviour
                 {
                     listIndexEnermy.Add(_monIndex);
                 }
+                _sum += _plusCount;
             }
         }
         if (selectedDB._mon3 != -1)
@@ -272,6 +272,7 @@ public class Manager_Enermy : MonoBehaviour
                 {
                     listIndexEnermy.Add(_monIndex);
                 }
+                _sum += _plusCount;
             }
         }
         if (selectedDB._mon4 != -1)
@@ -293,6 +294,7 @@ public class Manager_Enermy : MonoBehaviour
                 {
                     listIndexEnermy.Add(_monIndex);
                 }
+                _sum += _plusCount;
             }
         }
         if (selectedDB._mon5 != -1)
@@ -314,6 +316,7 @@ public class Manager_Enermy : MonoBehaviour
                 {
                     listIndexEnermy.Add(_monIndex);
                 }
+                _sum += _plusCount;
             }
         }
 
