@@ -269,9 +269,10 @@ public class Model_Enermy : MonoBehaviour {
 		}
 		
 		// This runs after the random roll, so the last enemy of a wave with a city item pending
-		// gets the city item set even if bHaveReward is false.
+		// drops the city item even if its roll gave no reward.
 		if(Controller_Game.Instance.mgrEnermy.bLastEnermy && Controller_Game.Instance.mgrEnermy.bCityItem && !Controller_Game.Instance.bDropCityItem)
 		{
+			bHaveReward = true;
 			rewardItem.SetCityItem();
 		}
 		
