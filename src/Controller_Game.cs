@@ -440,6 +440,7 @@ public class Controller_Game : MonoBehaviour
             // Health is rebuilt from the base value plus the level bonus, so an upgrade also
             // refills health to the new maximum.
             player.model.health = player.model.originHealth + player.model.statLevel[0] * player.model.addHealth;
+            player.model.totalHealth = player.model.health;
             player.UpgradeHealth(player.model.health);
             view.UpdateUpgradeCoin();
             //구매
