@@ -220,6 +220,9 @@ public static class Scenes
 		Placeholders(game);
 		Go("IABEventListener").AddComponent<Prime31.CysaVikGoogleIABEventListener>();
 
+		// The stick comes before the player, so in each frame it moves the player before
+		// Model_Player.Update keeps it in the walkable band.
+		ETCJoystick move = Add<ETCJoystick>("MoveJoystick", canvas);
 		Model_Player model = BuildPlayer();
 		Controller_Player player = Add<Controller_Player>("Controller_Player");
 		player.model = model;
@@ -245,7 +248,6 @@ public static class Scenes
 		hud.imageDimRed = Add<Image>("DimRed", canvas);
 		hud.imageDimRed.color = new Color(1, 0, 0, 0);
 
-		ETCJoystick move = Add<ETCJoystick>("MoveJoystick", canvas);
 		move.target = model.transform;
 		move.onMoveStart += model.PlayerMove;
 		move.onMoveLeft += model.PlayerMoveLeft;
