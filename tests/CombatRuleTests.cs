@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
-using static GamePlayTests;
+using static Play;
 
 /// <summary>The rules jobs 13-18 rest on: damage, pistol fallback, hits, the wave list and drops.</summary>
 public class CombatRuleTests

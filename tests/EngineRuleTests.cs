@@ -9,18 +9,13 @@ using Xunit;
 /// </summary>
 public class EngineRuleTests
 {
-	static MemoryPool Gorillas { get { return (MemoryPool)Commands.Inspect("Manager_MemoryPooling.poolEnermys.9"); } }
-
 	/// <summary>
 	/// Pool 9 holds Gorilla (monster 41), which no city-1 stage row spawns, so only the test's
-	/// own NewItem_EnermyIndex calls take from it.
+	/// own spawns take from it.
 	/// </summary>
-	static Model_Enermy SpawnGorilla(string position)
-	{
-		List<GameObject> before = Gorillas.Cast<GameObject>().ToList();
-		Play.Do("call Manager_MemoryPooling.NewItem_EnermyIndex " + position + " 9");
-		return Gorillas.Cast<GameObject>().Except(before).Single().GetComponent<Model_Enermy>();
-	}
+	static MemoryPool Gorillas { get { return Play.Pool("poolEnermys.9"); } }
+
+	static Model_Enermy SpawnGorilla(float x, float y) { return Play.Spawn(x, y, 9); }
 
 	/// <summary>
 	/// Barrel 2 stands at (4, -1.2), in the line of the player's shots. An enemy's untagged
@@ -36,7 +31,7 @@ public class EngineRuleTests
 		BarrelObject barrel = (BarrelObject)Commands.Inspect("Manager_Enermy.barrels.2");
 		BarrelObject other = (BarrelObject)Commands.Inspect("Manager_Enermy.barrels.1");
 		Transform cam = Play.Get<ShakeCamera>().transform;
-		SpawnGorilla("-4,-3");
+		SpawnGorilla(-4, -3);
 		Play.Do("wait 0.1");
 		Assert.False(other.objExplosion.activeSelf);
 		Assert.False(Play.Logged("sound: barrel_explosion"));
@@ -71,7 +66,7 @@ public class EngineRuleTests
 		Play.Do("wait 0.02");
 		Assert.Empty(Gorillas);
 		Assert.Equal(10, Engine.FindObjects<Model_Enermy>(true).Count(e => e.monsterID == 41));
-		List<Model_Enermy> enemies = Enumerable.Range(0, 11).Select(i => SpawnGorilla("-8,-2")).ToList();
+		List<Model_Enermy> enemies = Enumerable.Range(0, 11).Select(i => SpawnGorilla(-8, -2)).ToList();
 		Assert.Equal(11, enemies.Distinct().Count());
 		Assert.Equal(11, Engine.FindObjects<Model_Enermy>(true).Count(e => e.monsterID == 41));
 		foreach (Model_Enermy e in enemies)
@@ -89,7 +84,7 @@ public class EngineRuleTests
 		Manager_MemoryPooling.Instance.RemoveItem_Enermy(enemies[3].gameObject);
 		Assert.False(enemies[3].gameObject.activeSelf);
 		Assert.Equal(10, Gorillas.Cast<GameObject>().Count());
-		Assert.Same(enemies[3], SpawnGorilla("-8,-2"));
+		Assert.Same(enemies[3], SpawnGorilla(-8, -2));
 		Assert.Equal(11, Engine.FindObjects<Model_Enermy>(true).Count(e => e.monsterID == 41));
 	}
 
@@ -105,10 +100,9 @@ public class EngineRuleTests
 		Play.Do("wait 1");
 		Model_Player player = Play.Get<Model_Player>();
 		int Life() { return player.health + player.armor; }
-		string at = player.transform.position.x.ToString(System.Globalization.CultureInfo.InvariantCulture) + ","
-			+ player.transform.position.y.ToString(System.Globalization.CultureInfo.InvariantCulture);
+		Vector3 at = player.transform.position;
 		int full = Life();
-		Model_Enermy gorilla = SpawnGorilla(at);
+		Model_Enermy gorilla = SpawnGorilla(at.x, at.y);
 		Play.Do("wait 1");
 		int hit = Life();
 		Assert.True(hit < full);
@@ -117,7 +111,7 @@ public class EngineRuleTests
 		Play.Do("wait 2");
 		Assert.Equal(hit, Life());
 
-		Assert.Same(gorilla, SpawnGorilla(at));
+		Assert.Same(gorilla, SpawnGorilla(at.x, at.y));
 		Play.Do("wait 1");
 		Assert.True(Life() < hit);
 	}

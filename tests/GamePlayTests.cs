@@ -4,30 +4,11 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Play;
 
 /// <summary>Jobs 12-18: a run in 03_GamePlay, driven by the start's commands.</summary>
 public class GamePlayTests
 {
-	/// <summary>A new run with the picks the title's picker makes; 0.6 s lets ResetDataCo set it up.</summary>
-	internal static Model_Player NewRun(int gun, int item = 0, int seed = 1)
-	{
-		Play.Start(GlobalDefines.SCENE_PLAY, seed);
-		Singleton<MgrApp>.Instance.indexMainWeaponType = gun;
-		Singleton<MgrApp>.Instance.indexSubWeaponType = item;
-		Play.Do("wait 0.6");
-		return Play.Get<Model_Player>();
-	}
-
-	internal static MemoryPool Pool(string name) { return (MemoryPool)Commands.Inspect("Manager_MemoryPooling." + name); }
-
-	internal static List<GameObject> Active(MemoryPool pool) { return pool.Cast<GameObject>().ToList(); }
-
-	internal static Model_Enermy Spawn(float x, float y, int pool)
-	{
-		Play.Do(FormattableString.Invariant($"call Manager_MemoryPooling.NewItem_EnermyIndex {x},{y} {pool}"));
-		return Active(Pool("poolEnermys." + pool)).First(g => g.transform.position == new Vector3(x, y, 0)).GetComponent<Model_Enermy>();
-	}
-
 	static string Text(string name) { return GameObject.Find(name).GetComponent<Text>().text; }
 
 	[Fact]

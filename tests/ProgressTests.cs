@@ -18,12 +18,10 @@ static class ProgressPlay
 	/// </summary>
 	public static void Start(int sub = 0, int main = 1)
 	{
-		Play.Start(GlobalDefines.SCENE_PLAY, 1);
-		Singleton<MgrApp>.Instance.indexMainWeaponType = main;
-		Singleton<MgrApp>.Instance.indexSubWeaponType = sub;
+		Play.NewRun(main, sub);
 		typeof(GPGSManager).GetField("sInstance", BindingFlags.NonPublic | BindingFlags.Static)
 			.SetValue(null, Activator.CreateInstance(typeof(GPGSManager), true));
-		Play.Do("call GPGSManager.Authenticate", "wait 1");
+		Play.Do("call GPGSManager.Authenticate", "wait 0.4");
 	}
 
 	/// <summary>Shoots left and right until the day's last kill opens the upgrade menu.</summary>
@@ -40,13 +38,6 @@ public class ProgressTests
 {
 	static Controller_Game Game { get { return ProgressPlay.Game; } }
 	static Model_Player Player { get { return ProgressPlay.Player; } }
-
-	/// <summary>A Gorilla (monster 41, not in city 1's stage rows) spawned at x,y.</summary>
-	static Model_Enermy Gorilla(string at)
-	{
-		Play.Do("call Manager_MemoryPooling.NewItem_EnermyIndex " + at + " 9");
-		return Engine.FindObjects<Model_Enermy>().Last(e => e.monsterID == 41);
-	}
 
 	[Theory]
 	[InlineData(0, "ClickBomb", 30)]
@@ -75,14 +66,14 @@ public class ProgressTests
 		// Barrel 3 stands at (4,-1.2), within the blast of the bomb thrown right from (0,-2); the
 		// Gorilla at x 7 is out of the bomb's blast and within the barrel's.
 		Play.Do("call Manager_Enermy.barrels.2.ResetData");
-		Model_Enermy blasted = Gorilla("7,-1.5");
+		Model_Enermy blasted = Play.Spawn(7, -1.5f, 9);
 		Play.Do("call Controller_Player.ClickBomb", "wait 1.5");
 		Assert.True(Play.Logged("sound: bomb_explosion") && Play.Logged("sound: barrel_explosion"));
 		Assert.Equal(EnermyState.Dead, blasted.state);
 		Assert.Equal(1, Game.killedMonster);
 
 		// Only the picked item's button is on screen, so the other two are thrown by the controller.
-		Model_Enermy drawn = Gorilla("-3,-2");
+		Model_Enermy drawn = Play.Spawn(-3, -2, 9);
 		Play.Get<Controller_Player>().ClickAggro();
 		Play.Do("wait 8");
 		// Drawn by the decoy thrown right, it walks past the player it would stop at (x -0.6).
