@@ -21,7 +21,6 @@ namespace UnityEngine
 		public static float time { get { return (float)timeValue; } }
 		public static float deltaTime { get { return inFixedStep ? fixedDeltaTime : frameDelta; } }
 		public static float smoothDeltaTime { get { return frameDelta; } }
-		public static float unscaledTime { get { return (float)unscaledValue; } }
 
 		internal static void Advance(float realSeconds)
 		{

@@ -36,8 +36,7 @@ namespace UnityEngine
 
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
 		{
-			Object clone = Engine.Instantiate(original, position, rotation);
-			return clone;
+			return Engine.Instantiate(original, position, rotation);
 		}
 
 		/// <summary>Takes effect at the end of the frame.</summary>
