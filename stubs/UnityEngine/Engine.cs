@@ -422,9 +422,8 @@ namespace UnityEngine
 				o.destroyed = true;
 				foreach (Component c in o.components) c.destroyed = true;
 				objects.Remove(o);
-				foreach (Coroutine c in coroutines.ToArray())
-					if (c.owner.gameObject == null) { c.done = true; coroutines.Remove(c); }
 			}
+			foreach (Coroutine c in coroutines.FindAll(c => c.owner.destroyed)) { c.done = true; coroutines.Remove(c); }
 			if (go.transform.parentValue != null) go.transform.parentValue.children.Remove(go.transform);
 		}
 
