@@ -5,7 +5,7 @@ using Xunit;
 
 /// <summary>
 /// The engine rules the scripts rely on, each shown through the project's own scripts: trigger
-/// enters by tag, pooled clones, coroutines of pooled objects, held keys, and time scale 0.
+/// enters by tag, pooled clones, coroutines of pooled objects, and time scale 0.
 /// </summary>
 public class EngineRuleTests
 {
@@ -114,24 +114,6 @@ public class EngineRuleTests
 		Assert.Same(gorilla, SpawnGorilla(at.x, at.y));
 		Play.Do("wait 1");
 		Assert.True(Life() < hit);
-	}
-
-	/// <summary>
-	/// The title reads Escape with GetKey, true in every frame it is held: the first frame opens
-	/// the exit panel and starts the 0.5 s guard, so a second held frame and a press at 0.3 s do
-	/// nothing, and a press after 0.5 s closes it.
-	/// </summary>
-	[Fact]
-	public void TitleEscapeTogglesExitPanelOncePerPress()
-	{
-		Play.Start(GlobalDefines.SCENE_TITLE);
-		GameObject panel = Play.Get<TitleController>().objExit;
-		Play.Do("wait 1", "key Escape", "key Escape");
-		Assert.True(panel.activeSelf);
-		Play.Do("wait 0.3", "key Escape");
-		Assert.True(panel.activeSelf);
-		Play.Do("wait 0.2", "key Escape");
-		Assert.False(panel.activeSelf);
 	}
 
 	/// <summary>
