@@ -77,7 +77,8 @@ public static class Scenes
 	{
 		foreach (FieldInfo f in component.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
 		{
-			if (f.GetValue(component) != null && !(f.GetValue(component) is Array && ((Array)f.GetValue(component)).Length == 0)) continue;
+			object value = f.GetValue(component);
+			if (value != null && !(value is Array && ((Array)value).Length == 0)) continue;
 			if (f.FieldType == typeof(Sprite)) f.SetValue(component, new Sprite(f.Name));
 			if (f.FieldType == typeof(AudioClip)) f.SetValue(component, new AudioClip(f.Name));
 			if (f.FieldType == typeof(Sprite[]) || f.FieldType == typeof(AudioClip[]))
