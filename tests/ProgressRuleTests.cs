@@ -34,24 +34,23 @@ public class ProgressRuleTests
 	{
 		ProgressPlay.Start();
 		Controller_Player player = Game.player;
-		player.UpdateBullet(10);
-		Game.AddCoin(999);
-		Game.ClickFullMagazine();
-		Assert.Equal(new[] { 999, 10 }, new[] { Game.coin, player.model.countBullet });
-		Game.AddCoin(1);
-		Game.ClickFullMagazine();
-		Assert.Equal(new[] { 0, 100 }, new[] { Game.coin, player.model.countBullet });
+		// coins short by one buy nothing; the full price refills the magazine
+		void BuysOnlyAtFullPrice(int price)
+		{
+			player.UpdateBullet(10);
+			Game.AddCoin(price - 1);
+			Game.ClickFullMagazine();
+			Assert.Equal(new[] { price - 1, 10 }, new[] { Game.coin, player.model.countBullet });
+			Game.AddCoin(1);
+			Game.ClickFullMagazine();
+			Assert.Equal(new[] { 0, 100 }, new[] { Game.coin, player.model.countBullet });
+		}
+		BuysOnlyAtFullPrice(1000);
 
 		for (int i = 0; i < 5; i++) Game.GetStageItem(i);
 		Game.NextStage();
 		Assert.Equal(2, Game.currentCity);
-		player.UpdateBullet(10);
-		Game.AddCoin(1499);
-		Game.ClickFullMagazine();
-		Assert.Equal(new[] { 1499, 10 }, new[] { Game.coin, player.model.countBullet });
-		Game.AddCoin(1);
-		Game.ClickFullMagazine();
-		Assert.Equal(new[] { 0, 100 }, new[] { Game.coin, player.model.countBullet });
+		BuysOnlyAtFullPrice(1500);
 		Assert.Equal("1,500", ProgressPlay.View.textFullMagazine.text);
 	}
 
