@@ -9,17 +9,14 @@ using UnityEngine.SocialPlatforms;
 
 namespace GooglePlayGames.BasicApi
 {
+	/// <summary>The client's settings; the local player needs none of them.</summary>
 	public class PlayGamesClientConfiguration
 	{
-		public bool savedGames { get; private set; }
-
 		public class Builder
 		{
-			bool savedGames;
+			public Builder EnableSavedGames() { return this; }
 
-			public Builder EnableSavedGames() { savedGames = true; return this; }
-
-			public PlayGamesClientConfiguration Build() { return new PlayGamesClientConfiguration { savedGames = savedGames }; }
+			public PlayGamesClientConfiguration Build() { return new PlayGamesClientConfiguration(); }
 		}
 	}
 }
