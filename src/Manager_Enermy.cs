@@ -316,7 +316,6 @@ public class Manager_Enermy : MonoBehaviour
                 {
                     listIndexEnermy.Add(_monIndex);
                 }
-                _sum += _plusCount;
             }
         }
 
