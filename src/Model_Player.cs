@@ -185,11 +185,6 @@ public class Model_Player : MonoBehaviour
         dbSystem = Controller_Game.Instance.dbSystem.GetRow("UPGRADE_ARMOR");
         float armor_Value = originArmor * dbSystem._param5;
         addArmor = (int)armor_Value;
-
-        dbSystem = Controller_Game.Instance.dbSystem.GetRow("UPGRADE_MAGAZINE");
-        // originBullet is still its field default or an earlier value here, because ResetData
-        // reads the magazine size from the weapon row later.
-        addMagazine = (int)(originBullet * dbSystem._param5);
     }
 
     /// <summary>
@@ -256,6 +251,9 @@ public class Model_Player : MonoBehaviour
         dbSystem = Controller_Game.Instance.dbSystem.GetRow("UPGRADE_DAMAGE");
         addDamage = (int)(originAttackDamage * dbSystem._param5);
         addDamage_Pistol = (int)(originAttackDamage_Pistol * dbSystem._param5);
+
+        dbSystem = Controller_Game.Instance.dbSystem.GetRow("UPGRADE_MAGAZINE");
+        addMagazine = (int)(originBullet * dbSystem._param5);
 
         if ( indexMainWeapon == 2){
             attackDamage = (int)(originAttackDamage * rateShotGun);

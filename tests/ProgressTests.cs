@@ -159,6 +159,12 @@ public class ProgressTests
 		Assert.Equal(110, Player.countBullet);
 		// The new maximum health must be kept, as the magazine and armor totals are.
 		Assert.Equal(110, Player.totalHealth);
+
+		// The magazine step is a tenth of the picked gun's magazine: the sniper's 30 gain 3.
+		ProgressPlay.Start(0, 3);
+		Game.AddCoin(1000);
+		Game.UpgradeMagazine();
+		Assert.Equal(33, Player.totalcountBullet);
 	}
 
 	[Fact]
