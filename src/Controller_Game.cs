@@ -179,7 +179,6 @@ public class Controller_Game : MonoBehaviour
         player.model.indexSubWeapon = Singleton<MgrApp>.Instance.gameData.indexSubWeaponType;
 
         coin = Singleton<MgrApp>.Instance.gameData.coin;
-        player.model.countBullet = Singleton<MgrApp>.Instance.gameData.bullet;
 
         player.model.hunger = Singleton<MgrApp>.Instance.gameData.hunger;
         player.model.countBomb = Singleton<MgrApp>.Instance.gameData.bomb;
@@ -202,10 +201,11 @@ public class Controller_Game : MonoBehaviour
         // Stat levels are applied after the weapon data is set, so the upgrade bonuses use the
         // loaded weapon's base values.
         player.model.ApplyStatLevel();
-        // Health and armor are written once the upgraded totals stand, since SetWeaponData's HUD
-        // refresh clamps them to the totals in force.
+        // Health, armor and bullets are written once the upgraded totals stand, since
+        // SetWeaponData refills the magazine and its HUD refresh clamps them to the totals in force.
         player.model.health = Singleton<MgrApp>.Instance.gameData.health;
         player.model.armor = Singleton<MgrApp>.Instance.gameData.armor;
+        player.model.countBullet = Singleton<MgrApp>.Instance.gameData.bullet;
         player.ResetData();
 
         StartCoroutine(LoadDataCo());

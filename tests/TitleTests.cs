@@ -34,7 +34,7 @@ public class TitleTests
 		MgrApp app = Singleton<MgrApp>.Instance;
 		GameData d = app.gameData = new GameData();
 		d.state = 1; d.currentDay = 4; d.currentCity = 2; d.indexMainWeaponType = 3; d.indexSubWeaponType = 2;
-		d.coin = 1234; d.health = 115; d.armor = 105; d.hunger = 90; d.bomb = 1;
+		d.coin = 1234; d.health = 115; d.armor = 105; d.hunger = 90; d.bomb = 1; d.bullet = 32;
 		d.cityItems = new[] { 1, 0, 1, 0, 0 };
 		d.statLevel = new[] { 2, 1, 3, 0, 1 };
 		app.SaveData();
@@ -190,6 +190,8 @@ public class TitleTests
 		// Levels on the sheets' bases, 0.1 of the base per level: HP 100 + 2 * 10,
 		// armor 100 + 1 * 10, sniper (WEAPON_03) damage 60 + 3 * 6.
 		Assert.Equal(new[] { 120, 110, 78 }, new[] { m.totalHealth, m.totalArmor, m.attackDamage });
+		// The saved bullets stand over the sniper's magazine of 30 + 1 * 3.
+		Assert.Equal(new[] { 32, 33 }, new[] { m.countBullet, m.totalcountBullet });
 	}
 
 	[Fact]
