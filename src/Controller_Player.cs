@@ -165,6 +165,10 @@ public class Controller_Player : MonoBehaviour
 
     public void Death()
     {
+        // Death runs once; hunger ticks go on after it.
+        if (bDeath)
+            return;
+
         model.ActionDeath();
 
         move.gameObject.SetActive(false);

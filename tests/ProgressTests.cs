@@ -208,6 +208,10 @@ public class ProgressTests
 		Assert.Contains("gpgs: score 1 on YOUR_LEADERBOARD_ID", Play.Since(mark));
 		Assert.Equal(0, PlayerPrefs.GetInt("ExistData"));
 		Assert.Equal(0, Singleton<MgrApp>.Instance.gameData.state);
+		// starving on while dead is no second death
+		Player.hunger = 0;
+		Play.Do("wait 3.1");
+		Assert.Single(Play.Since(mark), l => l == "sound: deadSound");
 
 		Controller_Game dead = Game;
 		Play.Do("tap Restart", "wait 1");
