@@ -125,6 +125,12 @@ public static class Commands
 		}
 		foreach (IPointerDownHandler handler in go.GetComponents<IPointerDownHandler>()) handler.OnPointerDown(new PointerEventData(null));
 		foreach (IPointerUpHandler handler in go.GetComponents<IPointerUpHandler>()) handler.OnPointerUp(new PointerEventData(null));
+		ETCButton held = go.GetComponent<ETCButton>();
+		if (held != null)
+		{
+			held.Press();
+			held.Release();
+		}
 		SceneButton button = go.GetComponent<SceneButton>();
 		if (button != null && button.OnScreen) Invoke(button.target, button.Method, new string[0]);
 		Engine.Frame();
@@ -142,7 +148,7 @@ public static class Commands
 
 	static void Fire(float seconds)
 	{
-		ETCButton button = Engine.FindObjects<ETCButton>().FirstOrDefault();
+		ETCButton button = Engine.FindObjects<ETCButton>().FirstOrDefault(b => b.name == "FireButton");
 		if (button == null) Engine.Print("no fire button on screen");
 		else button.Press();
 		Engine.Run(seconds);

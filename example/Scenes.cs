@@ -260,7 +260,9 @@ public static class Scenes
 		fire.onPressed += model.PressFire;
 		fire.onUp += model.FireEnd;
 		player.btnFire = fire;
-		Button("KnifeButton", canvas, model, "ClickKnife");
+		ETCButton knife = Add<ETCButton>("KnifeButton", canvas);
+		knife.onDown += model.ClickKnife;
+		knife.onUp += model.FireEnd;
 		Button("JumpButton", canvas, model, "Jump");
 		string[] subWeapons = { "ClickBomb", "ClickAggro", "ClickTurret", "ClickMagazine", "ClickBuff" };
 		player.objButtons_SubWeapon = new GameObject[subWeapons.Length];

@@ -551,6 +551,7 @@ public class Model_Player : MonoBehaviour
 
         // -1 marks that no fire press is being held.
         _startTimeClick = -1;
+        bFirstAttack = false;
     }
 
     public void ClickKnife(){
@@ -569,8 +570,8 @@ public class Model_Player : MonoBehaviour
     bool bFirstAttack;
 
     /// <summary>
-    /// Ignored during the damage window. bFirstAttack is never cleared in this class, so only the
-    /// first call gets through to Fire.
+    /// Ignored during the damage window. bFirstAttack lets one call a press through to Fire, until
+    /// FireEnd ends the press.
     /// </summary>
     public void ClickFire(){
         if( state == PlayerState.Damage ){

@@ -112,7 +112,9 @@ public class GamePlayTests
 		Assert.Empty(Active(Pool("poolBullet")));
 		Play.Do("fire 2");
 		Assert.Equal(35, p.countBullet);
-		Play.Do("tap KnifeButton");
+		// each knife tap after a shot is one attack of its own
+		Play.Do("wait 1", "tap KnifeButton", "wait 1", "tap KnifeButton");
+		Assert.Equal(33, p.countBullet);
 		Assert.True(p.bKnifeMode);
 		Assert.Equal(1f, p.animator.GetFloat("KnifeValue"));
 		Play.Do("fire 0.02");
