@@ -420,6 +420,8 @@ public static class Scenes
 		aggro.spriteAggro02 = Add<SpriteRenderer>("AggroRed", aggro.transform);
 		aggro.objExplosion = Go("Explosion", aggro.transform, 0, 0, false);
 		aggro.spriteExplosion = aggro.objExplosion.AddComponent<SpriteRenderer>();
+		aggro.objExplosion.tag = "AggroCancel";
+		Box(aggro.objExplosion, 8f, 4f);
 		return aggro.gameObject;
 	}
 

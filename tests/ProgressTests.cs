@@ -78,11 +78,14 @@ public class ProgressTests
 		Play.Do("wait 8");
 		// Drawn by the decoy thrown right, it walks past the player it would stop at (x -0.6).
 		Assert.True(drawn.transform.position.x > 1f);
+		float x = drawn.transform.position.x;
 		Play.Get<Controller_Player>().ClickTurret();
 		Play.Do("wait 1.3");
 		Assert.NotEmpty(Engine.FindObjects<BulletObject_Turret>());
 		// monster.csv: hp 200 plus 20 % a city, 240 in city 1.
 		Assert.True(drawn.health < 240, "hit by turret bullets");
+		// the decoy's blast has sent it back to the player
+		Assert.True(drawn.transform.position.x < x - 0.5f);
 
 		Play.Do("call Controller_Player.UpdateBomb 1", "call Controller_Player.AddBomb");
 		Assert.Equal(2, Player.countBomb);
