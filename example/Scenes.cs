@@ -169,6 +169,7 @@ public static class Scenes
 		car.backWheel = Go("BackWheel", car.myCar.transform, -1.1f, -0.5f);
 		car.carSound = Sound(car.myCar, "car_engine");
 		car.carSound.volume = 0;
+		car.carSound.Play(); // plays on awake, looped
 		car.carBody = Go("Car_Body", null, 0, -1.7f);
 		car.carBody.AddComponent<WheelJoint2D>();
 		car.carBody.AddComponent<WheelJoint2D>();

@@ -28,11 +28,11 @@ public class IntroTests
 		Play.Do("wait 2.5");
 		Assert.Equal(Caption, caption.text);
 		Assert.Equal(Caption.Length, Count("sound: intro_button"));
+		Assert.Equal(1, Count("sound: car_engine"));
 		Assert.Equal(1f, caption.color.a);
 		Play.Do("wait 3.1");
 		Assert.Equal(0f, caption.color.a);
 
-		// Fails now: CarControl's waits add up to 18.5 s (see the report).
 		Play.Do("wait 6.7");
 		Assert.False(Play.Logged("scene: 03_GamePlay"));
 		Play.Do("wait 0.2");
