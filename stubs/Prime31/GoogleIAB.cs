@@ -71,8 +71,8 @@ namespace Prime31
 				GoogleIABManager.PurchaseFailed("payment for " + sku + " was not made", 1);
 		}
 
-		/// <summary>For tests only: the store reports this product as paid for.</summary>
-		public static void MarkBoughtForTest(string sku) { bought.Add(sku); }
+		/// <summary>For tests only (internal, seen by the test assembly alone): the store reports this product as paid for.</summary>
+		internal static void MarkBoughtForTest(string sku) { bought.Add(sku); }
 
 		internal static void Reset() { bought.Clear(); }
 	}
