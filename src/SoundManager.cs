@@ -1,14 +1,11 @@
 using UnityEngine;
-using System.Collections.Generic;
 
 /// <summary>
-/// Plays the sound effects by clip name. Clips are loaded from Resources/Sound on first use and
-/// kept.
+/// Plays the sound effects by clip name, loaded from Resources/Sound.
 /// </summary>
 public class SoundManager : Singleton<SoundManager>
 {
 	private AudioSource audioSource;
-	private Dictionary<string, AudioClip> clips = new Dictionary<string, AudioClip>();
 
 	void Awake()
 	{
@@ -20,12 +17,6 @@ public class SoundManager : Singleton<SoundManager>
 	/// </summary>
 	public void PlayEffect(string name, float volume = 1f)
 	{
-		AudioClip clip;
-		if (!clips.TryGetValue(name, out clip))
-		{
-			clip = Resources.Load<AudioClip>("Sound/" + name);
-			clips[name] = clip;
-		}
-		audioSource.PlayOneShot(clip, volume);
+		audioSource.PlayOneShot(Resources.Load<AudioClip>("Sound/" + name), volume);
 	}
 }

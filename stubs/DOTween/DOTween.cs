@@ -12,7 +12,7 @@ namespace DG.Tweening
 	public delegate T DOGetter<out T>();
 	public delegate void DOSetter<in T>(T pNewValue);
 
-	public enum Ease { Linear, InSine, OutSine, InOutSine, InQuad, OutQuad, InOutQuad, InCubic, OutCubic, InOutCubic }
+	public enum Ease { Linear, InOutSine, OutQuad, InCubic, OutCubic, InOutCubic }
 	public enum LoopType { Restart, Yoyo }
 	public enum RotateMode { Fast, LocalAxisAdd }
 
@@ -62,11 +62,7 @@ namespace DG.Tweening
 			switch (ease)
 			{
 				case Ease.Linear: return t;
-				case Ease.InSine: return 1f - (float)Math.Cos(t * Math.PI / 2);
-				case Ease.OutSine: return (float)Math.Sin(t * Math.PI / 2);
 				case Ease.InOutSine: return -((float)Math.Cos(Math.PI * t) - 1f) / 2f;
-				case Ease.InQuad: return t * t;
-				case Ease.InOutQuad: return t < 0.5f ? 2 * t * t : 1 - (float)Math.Pow(-2 * t + 2, 2) / 2;
 				case Ease.InCubic: return t * t * t;
 				case Ease.OutCubic: return 1 - (float)Math.Pow(1 - t, 3);
 				case Ease.InOutCubic: return t < 0.5f ? 4 * t * t * t : 1 - (float)Math.Pow(-2 * t + 2, 3) / 2;

@@ -1,5 +1,5 @@
 // Stand-in for Easy Touch Controls (ETC), the touch joystick and button package (a device's touch
-// input). A pushed joystick moves its target transform by axis value times axis speed each frame
+// input). A pushed joystick moves its target transform by the push times axis speed each frame
 // and raises its move events; a held button raises down, pressed (each frame) and up. Push, Release,
 // Press and the events are how the example's scenes wire and work them.
 using System;
@@ -9,11 +9,11 @@ public class ETCAxis
 {
 	public string name;
 	public float speed;
-	public float axisValue;
 
 	public ETCAxis(string name) { this.name = name; }
 
-	public void InitAxis() { axisValue = 0; }
+	/// <summary>Puts the axis back at rest; the pushed value lives in the joystick.</summary>
+	public void InitAxis() { }
 }
 
 public class ETCJoystick : MonoBehaviour
@@ -39,16 +39,12 @@ public class ETCJoystick : MonoBehaviour
 	{
 		if (!pushed) return;
 		pushed = false;
-		axisX.InitAxis();
-		axisY.InitAxis();
 		if (onMoveEnd != null) onMoveEnd();
 	}
 
 	void Update()
 	{
 		if (!pushed || !activated) return;
-		axisX.axisValue = push.x;
-		axisY.axisValue = push.y;
 		if (push.x < 0 && onMoveLeft != null) onMoveLeft();
 		if (push.x > 0 && onMoveRight != null) onMoveRight();
 		if (target != null) target.position += new Vector3(push.x * axisX.speed, push.y * axisY.speed, 0) * Time.deltaTime;

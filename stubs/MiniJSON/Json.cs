@@ -1,6 +1,6 @@
 // Stand-in for MiniJSON, the JSON reader: hands the text to System.Text.Json (trailing commas
-// allowed) and gives objects as dictionaries, arrays as lists and strings as strings; null when the
-// text is not JSON.
+// allowed) and gives objects as dictionaries and strings as strings, the only values MgrApp's save
+// holds; null when the text is not JSON.
 using System.Collections.Generic;
 using System.Linq;
 using System.Text.Json;
@@ -27,13 +27,7 @@ namespace MiniJSON
 			switch (element.ValueKind)
 			{
 				case JsonValueKind.Object: return element.EnumerateObject().ToDictionary(p => p.Name, p => Convert(p.Value));
-				case JsonValueKind.Array: return element.EnumerateArray().Select(Convert).ToList();
 				case JsonValueKind.String: return element.GetString();
-				case JsonValueKind.Number:
-					long whole;
-					return element.TryGetInt64(out whole) ? (object)whole : element.GetDouble();
-				case JsonValueKind.True: return true;
-				case JsonValueKind.False: return false;
 				default: return null;
 			}
 		}

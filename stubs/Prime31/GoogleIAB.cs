@@ -11,7 +11,7 @@ namespace Prime31
 {
 	public class GooglePurchase
 	{
-		public enum GooglePurchaseState { Purchased, Canceled, Refunded }
+		public enum GooglePurchaseState { Purchased }
 
 		public string productId;
 		public GooglePurchaseState purchaseState;

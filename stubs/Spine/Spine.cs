@@ -1,5 +1,5 @@
 // Stand-in for the Spine runtime (Spine, Spine.Unity), a skeletal animation renderer: it keeps the
-// skeleton's skin, the animation state's current animation per track with its time scale, and the
+// renderer's initial skin, the animation state's current animation per track with its time scale, and the
 // setup pose request; it draws nothing.
 using System.Collections.Generic;
 using UnityEngine;
@@ -8,10 +8,6 @@ namespace Spine
 {
 	public class Skeleton
 	{
-		public string skinName { get; private set; }
-
-		public void SetSkin(string skinName) { this.skinName = skinName; }
-
 		/// <summary>Puts the bones back in their setup pose; with nothing drawn there is nothing to move.</summary>
 		public void SetToSetupPose() { }
 	}
@@ -67,7 +63,6 @@ namespace Spine.Unity
 		{
 			if (!overwrite && skeletonValue != null) return;
 			skeletonValue = new Skeleton();
-			skeletonValue.SetSkin(initialSkinName);
 		}
 
 		internal override void AfterClone() { skeletonValue = null; }

@@ -37,7 +37,6 @@ namespace UnityEngine
 	/// <summary>A blank placeholder for an image.</summary>
 	public class Sprite : Object
 	{
-		public Sprite() { }
 		public Sprite(string name) { this.name = name; }
 	}
 

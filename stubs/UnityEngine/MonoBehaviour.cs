@@ -50,8 +50,6 @@ namespace UnityEngine
 
 		public void StopCoroutine(IEnumerator routine) { Engine.StopCoroutines(this, c => c.routine == routine); }
 
-		public void StopAllCoroutines() { Engine.StopCoroutines(this, c => true); }
-
 		/// <summary>Calls the named method on this script after the given scaled time.</summary>
 		public void Invoke(string methodName, float time) { StartCoroutine(InvokeRoutine(methodName, time)); }
 

@@ -59,8 +59,6 @@ namespace UnityEngine
 		internal readonly List<Component> components = new List<Component>();
 		Transform transformValue;
 
-		public GameObject() : this("New Game Object") { }
-
 		public GameObject(string name)
 		{
 			this.name = name;
@@ -164,11 +162,7 @@ namespace UnityEngine
 		public Vector3 localScale = Vector3.one;
 		public Quaternion localRotation = Quaternion.identity;
 
-		public Transform parent
-		{
-			get { return parentValue; }
-			set { SetParent(value, true); }
-		}
+		public Transform parent { get { return parentValue; } }
 
 		public void SetParent(Transform newParent, bool worldPositionStays = true)
 		{
@@ -180,7 +174,6 @@ namespace UnityEngine
 		}
 
 		public Transform root { get { return parentValue == null ? this : parentValue.root; } }
-		public int childCount { get { return children.Count; } }
 		public Transform GetChild(int index) { return children[index]; }
 
 		public Vector3 lossyScale

@@ -1,12 +1,12 @@
 // Stand-in for the Unity engine's 2D physics (UnityEngine): box colliders, rigid bodies with forces,
-// impulses, gravity scale and torque, and the enter messages of new overlaps. Wheel joints keep
+// impulses, gravity scale and torque impulses, and the enter messages of new overlaps. Wheel joints keep
 // their motor settings only.
 using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum ForceMode2D { Force, Impulse }
+	public enum ForceMode2D { Impulse }
 
 	public class Collision2D
 	{
@@ -37,25 +37,16 @@ namespace UnityEngine
 		public Vector2 velocity;
 		public float angularVelocity;
 		public float gravityScale = 1f;
-		public float mass = 1f;
-		Vector2 force;
 
-		public void AddForce(Vector2 force, ForceMode2D mode = ForceMode2D.Force)
-		{
-			if (mode == ForceMode2D.Impulse) velocity += force / mass;
-			else this.force += force;
-		}
+		/// <summary>An impulse on a body of mass 1 adds to its velocity.</summary>
+		public void AddForce(Vector2 force, ForceMode2D mode) { velocity += force; }
 
-		/// <summary>Torque in the same units as the engine: an impulse turns degrees per second by torque / mass.</summary>
-		public void AddTorque(float torque, ForceMode2D mode = ForceMode2D.Force)
-		{
-			angularVelocity += torque / mass * Mathf.Rad2Deg * (mode == ForceMode2D.Impulse ? 1f : Time.fixedDeltaTime);
-		}
+		/// <summary>Torque in the same units as the engine: an impulse on a body of mass 1 turns it by torque radians per second.</summary>
+		public void AddTorque(float torque, ForceMode2D mode) { angularVelocity += torque * Mathf.Rad2Deg; }
 
 		internal void Step(float dt)
 		{
-			velocity += (force / mass + new Vector2(0, -9.81f * gravityScale)) * dt;
-			force = Vector2.zero;
+			velocity += new Vector2(0, -9.81f * gravityScale) * dt;
 			transform.position += (Vector3)(velocity * dt);
 			transform.Rotate(new Vector3(0, 0, angularVelocity * dt));
 		}
@@ -64,7 +55,6 @@ namespace UnityEngine
 	public struct JointMotor2D
 	{
 		public float motorSpeed;
-		public float maxMotorTorque;
 	}
 
 	public class WheelJoint2D : Behaviour

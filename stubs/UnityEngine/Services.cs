@@ -5,21 +5,18 @@ using System;
 
 namespace UnityEngine.Analytics
 {
-	public enum AnalyticsResult { Ok }
-
 	public static class Analytics
 	{
-		public static AnalyticsResult CustomEvent(string customEventName)
+		public static void CustomEvent(string customEventName)
 		{
 			Engine.Print("analytics: " + customEventName);
-			return AnalyticsResult.Ok;
 		}
 	}
 }
 
 namespace UnityEngine.Advertisements
 {
-	public enum ShowResult { Failed, Skipped, Finished }
+	public enum ShowResult { Failed, Finished }
 
 	public class ShowOptions
 	{
