@@ -79,10 +79,26 @@ namespace DG.Tweening
 
 		public static Tweener To(DOGetter<float> getter, DOSetter<float> setter, float endValue, float duration)
 		{
-			return Make(setter, duration, relative =>
+			return ToFloat(setter, getter, setter, endValue, duration);
+		}
+
+		/// <summary>A float tween owned by target: DOKill on the target stops it.</summary>
+		internal static Tweener ToFloat(object target, DOGetter<float> getter, DOSetter<float> setter, float endValue, float duration)
+		{
+			return Make(target, duration, relative =>
 			{
 				float from = getter(), to = relative ? from + endValue : endValue;
 				return t => setter(from + (to - from) * t);
+			});
+		}
+
+		/// <summary>A colour tween owned by target, from the colour it finds when it starts.</summary>
+		internal static Tweener ToColor(object target, DOGetter<Color> getter, DOSetter<Color> setter, Color endValue, float duration)
+		{
+			return Make(target, duration, relative =>
+			{
+				Color from = getter();
+				return t => setter(Color.Lerp(from, endValue, t));
 			});
 		}
 
@@ -200,46 +216,29 @@ namespace DG.Tweening
 				(from, rel) => rel || mode == RotateMode.LocalAxisAdd ? from + endValue : endValue);
 		}
 
-		static Tweener Fade(object target, float endValue, float duration, DOGetter<float> getter, DOSetter<float> setter)
-		{
-			return DOTween.Make(target, duration, relative =>
-			{
-				float from = getter(), to = relative ? from + endValue : endValue;
-				return t => setter(from + (to - from) * t);
-			});
-		}
-
 		public static Tweener DOFade(this Graphic target, float endValue, float duration)
 		{
-			return Fade(target, endValue, duration, () => target.color.a, a => target.color.a = a);
+			return DOTween.ToFloat(target, () => target.color.a, a => target.color.a = a, endValue, duration);
 		}
 
 		public static Tweener DOFade(this SpriteRenderer target, float endValue, float duration)
 		{
-			return Fade(target, endValue, duration, () => target.color.a, a => target.color.a = a);
+			return DOTween.ToFloat(target, () => target.color.a, a => target.color.a = a, endValue, duration);
 		}
 
 		public static Tweener DOFade(this CanvasGroup target, float endValue, float duration)
 		{
-			return Fade(target, endValue, duration, () => target.alpha, a => target.alpha = a);
+			return DOTween.ToFloat(target, () => target.alpha, a => target.alpha = a, endValue, duration);
 		}
 
 		public static Tweener DOColor(this Graphic target, Color endValue, float duration)
 		{
-			return DOTween.Make(target, duration, relative =>
-			{
-				Color from = target.color;
-				return t => target.color = Color.Lerp(from, endValue, t);
-			});
+			return DOTween.ToColor(target, () => target.color, c => target.color = c, endValue, duration);
 		}
 
 		public static Tweener DOColor(this Material target, Color endValue, float duration)
 		{
-			return DOTween.Make(target, duration, relative =>
-			{
-				Color from = target.color;
-				return t => target.color = Color.Lerp(from, endValue, t);
-			});
+			return DOTween.ToColor(target, () => target.color, c => target.color = c, endValue, duration);
 		}
 
 		public static int DOKill(this Component target, bool complete = false) { return DOTween.Kill(target); }
