@@ -1,6 +1,6 @@
-// Stand-in for the Unity engine's 2D physics (UnityEngine): box colliders, rigid bodies with forces,
-// impulses, gravity scale and torque impulses, and the enter messages of new overlaps. Wheel joints keep
-// their motor settings only.
+// Stand-in for the Unity engine's 2D physics (UnityEngine): box colliders, rigid bodies with
+// impulses, gravity scale and torque impulses, and the enter messages of new overlaps. Wheel joints
+// keep their motor settings only.
 using System;
 using System.Collections.Generic;
 
