@@ -575,8 +575,6 @@ public class Model_Enermy : MonoBehaviour {
 		saveSpeed = speed;
 		bSlow = true;
 		
-		saveSpeed = speed;
-		bSlow = true;
 		speed = speed * 0.5f;
 		// The floor can raise a speed that was already under 0.5.
 		if(speed < 0.5f)
@@ -875,8 +873,9 @@ public class Model_Enermy : MonoBehaviour {
 	
 	public void DamageSlow_Turret()
 	{
-		// Unlike DamageSlow, this does not save the speed first. SlowCo restores whatever
-		// saveSpeed last held, or does nothing if bSlow is false.
+		// As in DamageSlow, the speed is saved first so that SlowCo restores it after 5 seconds.
+		saveSpeed = speed;
+		bSlow = true;
 		speed = speed * 0.5f;
 		if(speed < 0.5f)
 			speed = 0.5f;

@@ -183,6 +183,14 @@ public class GamePlayTests
 		Assert.Equal(head.moneyItem.amount + body.moneyItem.amount, Controller_Game.Instance.coin);
 		Assert.Equal(Controller_Game.Instance.coin.ToString("n0"), Text("Coin"));
 		Assert.False(head.gameObject.activeSelf);
+		// after a turret head hit, its leg hit wears off after 5 s
+		Model_Enermy hit = Spawn(-9, -2, 0);
+		hit.DamageHeadShot_Turret();
+		float speed = hit.speed;
+		hit.DamageSlow_Turret();
+		Assert.Equal(Math.Max(speed * 0.5f, 0.5f), hit.speed);
+		Play.Do("wait 5.1");
+		Assert.Equal(speed, hit.speed);
 	}
 
 	static void Until(Func<bool> done)
