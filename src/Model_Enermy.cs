@@ -831,9 +831,8 @@ public class Model_Enermy : MonoBehaviour {
 	public void DamageHeadShot_Turret()
 	{
 		int dmg = dmgTurret;
-		// Health drops by twice dmgTurret, while the text shows five times it. With dmgTurret 13,
-		// 26 is removed and "-65" is shown.
-		health -= dmg * 2;
+		// Health drops by five times dmgTurret, as the text shows.
+		health -= dmg * 5;
 		
 		if (Random.value < rateHeadShoot)
 		{

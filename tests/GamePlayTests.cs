@@ -183,9 +183,10 @@ public class GamePlayTests
 		Assert.Equal(head.moneyItem.amount + body.moneyItem.amount, Controller_Game.Instance.coin);
 		Assert.Equal(Controller_Game.Instance.coin.ToString("n0"), Text("Coin"));
 		Assert.False(head.gameObject.activeSelf);
-		// after a turret head hit, its leg hit wears off after 5 s
+		// the turret's head hit that does not kill removes what its text shows, 72 - 5 × 7; its leg hit wears off after 5 s
 		Model_Enermy hit = Spawn(-9, -2, 0);
 		hit.DamageHeadShot_Turret();
+		Assert.Equal(new[] { "37", "-35" }, new[] { hit.health.ToString(), hit.textDmg.text });
 		float speed = hit.speed;
 		hit.DamageSlow_Turret();
 		Assert.Equal(Math.Max(speed * 0.5f, 0.5f), hit.speed);
