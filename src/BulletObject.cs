@@ -120,15 +120,15 @@ public class BulletObject : MonoBehaviour
             if ((bShotGun == true) && (bPistol == false))
             {
                 // 샷건
-                transform.Translate(Vector3.up * num_01 * Time.smoothDeltaTime);
+                transform.Translate(Vector3.up * num_01 * Time.fixedDeltaTime);
 
                 if (bRight == true)
                 {
-                    transform.Translate(Vector3.right * num_02 * Time.smoothDeltaTime);
+                    transform.Translate(Vector3.right * num_02 * Time.fixedDeltaTime);
                 }
                 else
                 {
-                    transform.Translate(Vector3.left * num_02 * Time.smoothDeltaTime);
+                    transform.Translate(Vector3.left * num_02 * Time.fixedDeltaTime);
                 }
             }
             else
@@ -136,11 +136,11 @@ public class BulletObject : MonoBehaviour
                 // 재돌격 소총, 권총
                 if (bRight == true)
                 {
-                    myTransform.Translate(Vector3.right * speed * Time.smoothDeltaTime);
+                    myTransform.Translate(Vector3.right * speed * Time.fixedDeltaTime);
                 }
                 else
                 {
-                    myTransform.Translate(Vector3.left * speed * Time.smoothDeltaTime);
+                    myTransform.Translate(Vector3.left * speed * Time.fixedDeltaTime);
                 }
             }
 

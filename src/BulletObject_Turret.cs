@@ -53,11 +53,11 @@ public class BulletObject_Turret : MonoBehaviour
         {
             if (bRight == true)
             {
-                myTransform.Translate(Vector3.right * speed * Time.smoothDeltaTime);
+                myTransform.Translate(Vector3.right * speed * Time.fixedDeltaTime);
             }
             else
             {
-                myTransform.Translate(Vector3.left * speed * Time.smoothDeltaTime);
+                myTransform.Translate(Vector3.left * speed * Time.fixedDeltaTime);
             }
 
             if ((Time.time - startTime) > endTime)

@@ -137,8 +137,8 @@ public class CarControl : MonoBehaviour
             myCar.transform.position = Vector3.SmoothDamp(myCar.transform.position, temp, ref velocity, 1);
         }
 
-        frontWheel.transform.Rotate(-Vector3.forward * rotateSpeed * Time.smoothDeltaTime);
-        backWheel.transform.Rotate(-Vector3.forward * rotateSpeed * Time.smoothDeltaTime);
+        frontWheel.transform.Rotate(-Vector3.forward * rotateSpeed * Time.fixedDeltaTime);
+        backWheel.transform.Rotate(-Vector3.forward * rotateSpeed * Time.fixedDeltaTime);
         if(carBody.transform.position.x > 15.35f)
         {
             // Disables the body once it has driven off the right edge. Wheel rotation still

@@ -18,23 +18,23 @@ public class MapControl : MonoBehaviour
     public GameObject[] objectCar;
     void FixedUpdate()
     {
-        Map_01_A.transform.Translate(Vector3.left * mapSpeed[0] * Time.smoothDeltaTime);
-        Map_01_B.transform.Translate(Vector3.left * mapSpeed[0] * Time.smoothDeltaTime);
+        Map_01_A.transform.Translate(Vector3.left * mapSpeed[0] * Time.fixedDeltaTime);
+        Map_01_B.transform.Translate(Vector3.left * mapSpeed[0] * Time.fixedDeltaTime);
 
-        Map_02_A.transform.Translate(Vector3.left * mapSpeed[1] * Time.smoothDeltaTime);
-        Map_02_B.transform.Translate(Vector3.left * mapSpeed[1] * Time.smoothDeltaTime);
+        Map_02_A.transform.Translate(Vector3.left * mapSpeed[1] * Time.fixedDeltaTime);
+        Map_02_B.transform.Translate(Vector3.left * mapSpeed[1] * Time.fixedDeltaTime);
 
-        Map_03_A.transform.Translate(Vector3.left * mapSpeed[2] * Time.smoothDeltaTime);
-        Map_03_B.transform.Translate(Vector3.left * mapSpeed[2] * Time.smoothDeltaTime);
+        Map_03_A.transform.Translate(Vector3.left * mapSpeed[2] * Time.fixedDeltaTime);
+        Map_03_B.transform.Translate(Vector3.left * mapSpeed[2] * Time.fixedDeltaTime);
 
-        Map_04_A.transform.Translate(Vector3.left * mapSpeed[3] * Time.smoothDeltaTime);
-        Map_04_B.transform.Translate(Vector3.left * mapSpeed[3] * Time.smoothDeltaTime);
+        Map_04_A.transform.Translate(Vector3.left * mapSpeed[3] * Time.fixedDeltaTime);
+        Map_04_B.transform.Translate(Vector3.left * mapSpeed[3] * Time.fixedDeltaTime);
 
-        Map_05_A.transform.Translate(Vector3.left * mapSpeed[4] * Time.smoothDeltaTime);
-        Map_05_B.transform.Translate(Vector3.left * mapSpeed[4] * Time.smoothDeltaTime);
+        Map_05_A.transform.Translate(Vector3.left * mapSpeed[4] * Time.fixedDeltaTime);
+        Map_05_B.transform.Translate(Vector3.left * mapSpeed[4] * Time.fixedDeltaTime);
 
-        Map_06_A.transform.Translate(Vector3.left * mapSpeed[5] * Time.smoothDeltaTime);
-        Map_06_B.transform.Translate(Vector3.left * mapSpeed[5] * Time.smoothDeltaTime);
+        Map_06_A.transform.Translate(Vector3.left * mapSpeed[5] * Time.fixedDeltaTime);
+        Map_06_B.transform.Translate(Vector3.left * mapSpeed[5] * Time.fixedDeltaTime);
 
 
         // Tiles are treated as 25.96 units wide. When one scrolls past -25.96 it is placed 25.96

@@ -15,6 +15,6 @@ public class Objects : MonoBehaviour
 
     private void FixedUpdate()
     {
-        transform.Translate(Vector3.left * 18f * Time.smoothDeltaTime);
+        transform.Translate(Vector3.left * 18f * Time.fixedDeltaTime);
     }
 }

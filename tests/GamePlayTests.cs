@@ -126,6 +126,19 @@ public class GamePlayTests
 		Play.Do("fire 0.2");
 		Assert.Equal(72 - 60, zombie.health);
 		Assert.True(Assert.Single(Active(Pool("poolBullet"))).transform.position.x > 4);
+
+		// at 100 physics steps a second, frames staying at 50, a rifle bullet flies its 20 and a
+		// turret bullet its 15 a second: turret bullets 0.2 s apart stand 3 apart
+		p = NewRun(1, 2);
+		Time.fixedDeltaTime = 0.01f;
+		Play.Do("fire 0.02");
+		Transform shot = Assert.Single(Active(Pool("poolBullet"))).transform;
+		float x = shot.position.x;
+		Play.Do("wait 0.1");
+		Assert.Equal(x + 2, shot.position.x, 3);
+		Play.Do("call Controller_Player.ClickTurret", "wait 1.5");
+		float[] xs = Active(Pool("poolBulletTurret")).Select(b => b.transform.position.x).Distinct().OrderDescending().ToArray();
+		Assert.Equal(3, xs[0] - xs[1], 3);
 	}
 
 	[Fact]

@@ -91,12 +91,16 @@ public class IntroTests
 		Assert.InRange(knocked.velocity.y, 0.3f, 0.5f);
 		Assert.Equal(-0.1f * Mathf.Rad2Deg, knocked.angularVelocity, 3);
 
+		// at 100 physics steps a second, frames staying at 50, the speeds per second hold
 		Play.Start(GlobalDefines.SCENE_INTRO_PLAY);
+		Time.fixedDeltaTime = 0.01f;
 		Play.Do("wait 0.02");
 		Objects first = Engine.FindObjects<Objects>().FirstOrDefault();
 		while (first == null) { Play.Do("wait 0.02"); first = Engine.FindObjects<Objects>().FirstOrDefault(); }
 		Play.Do("wait 0.5");
 		Assert.Equal(8.85f - 18 * 0.5f, first.transform.position.x, 3);
+		Assert.Equal(-0.5f * Time.time, GameObject.Find("Map_01_A").transform.position.x, 3);
+		Assert.Equal(-720 * Time.time, GameObject.Find("FrontWheel").transform.localEulerAngles.z, 1);
 		Play.Do("wait 0.4");
 		Assert.True(first != null);
 		Play.Do("wait 0.2");

@@ -36,6 +36,7 @@ namespace UnityEngine
 			fixedAccumulator = frameDelta = 0;
 			frameCount = 0;
 			timeScale = 1f;
+			fixedDeltaTime = 0.02f;
 		}
 	}
 
