@@ -36,10 +36,8 @@ public class Manager_MemoryPooling : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-		// poolEnermys is sized by countEnermyType but filled by prefabEnermys.Length, so
-		// countEnermyType must be at least the prefab count or the loop throws; extra slots stay
-		// null.
-		poolEnermys = new MemoryPool[countEnermyType];
+		// poolEnermys holds one pool per enemy prefab, so no slot stays null.
+		poolEnermys = new MemoryPool[prefabEnermys.Length];
 		for(int i=0; i<prefabEnermys.Length ; i++)
 		{
 			poolEnermys[i] = new MemoryPool();

@@ -74,6 +74,15 @@ public class GamePlayTests
 		Spawn(9, -2.5f, 4);
 		Model_Enermy near = Spawn(6, -2.5f, 4);
 		Assert.Same(near.gameObject, pools[4].FindItem(new Vector3(9, -2.5f, 0)));
+
+		// countEnermyType above the prefab count leaves no empty slot to draw from or clear
+		Play.Start(GlobalDefines.SCENE_PLAY);
+		Play.Get<Manager_MemoryPooling>().countEnermyType = 12;
+		for (int n = 0; n < 30; n++) Play.Do("call Manager_MemoryPooling.NewItem_Enermy 7,-2.5");
+		pools = (MemoryPool[])Commands.Inspect("Manager_MemoryPooling.poolEnermys");
+		Assert.True(pools.Sum(pool => Active(pool).Count) >= 30);
+		Play.Do("call Manager_MemoryPooling.ClearItem_Enermy");
+		Assert.Equal(0, pools.Sum(pool => Active(pool).Count));
 	}
 
 	[Fact]
