@@ -246,6 +246,7 @@ public class Model_Enermy : MonoBehaviour {
 		StopCoroutine("MonsterAI");
 		StopCoroutine("ProcessAttack");
 		StopCoroutine("ProcessRemoveItem");
+		StopCoroutine("ProcessSound");
 		
 		// Clearing the name lets SetAnimation leave the Die or Die_Head lock from the previous
 		// life in the pool.
@@ -312,6 +313,7 @@ public class Model_Enermy : MonoBehaviour {
 		
 		ratehealth = 1f;
 		bDeath = false;
+		bAttack = false;
 		bMove = true;
 		bTurn = false;
 		bSlow = false;
@@ -387,13 +389,16 @@ public class Model_Enermy : MonoBehaviour {
 		{
 			if(bAttack)
 			{
-				// When the player is dead, the attack clip is requested each frame, but
-				// SetAnimation ignores repeats, so it plays once.
+				// When the player is dead, the attack clip and its sound play once, as the enemy
+				// goes idle.
 				if(modelPlayer.state == PlayerState.Dead)
 				{
-					state = EnermyState.Idle;
-					
-					PlayAttackAnim();
+					if(state != EnermyState.Idle)
+					{
+						state = EnermyState.Idle;
+						
+						PlayAttackAnim();
+					}
 				}
 				else
 				{
@@ -570,12 +575,13 @@ public class Model_Enermy : MonoBehaviour {
 	
 	public void DamageSlow()
 	{
-		// The slow is not stacked. speed is halved with a floor of 0.5, and each active SlowCo
-		// restores the saved value after 5 seconds.
-		saveSpeed = speed;
+		// The slow is not stacked. The speed before the first slow is saved and halved, with a
+		// floor of 0.5, and each active SlowCo restores the saved value after 5 seconds.
+		if(!bSlow)
+			saveSpeed = speed;
 		bSlow = true;
 		
-		speed = speed * 0.5f;
+		speed = saveSpeed * 0.5f;
 		// The floor can raise a speed that was already under 0.5.
 		if(speed < 0.5f)
 			speed = 0.5f;
@@ -617,7 +623,7 @@ public class Model_Enermy : MonoBehaviour {
 	IEnumerator SlowCo()
 	{
 		// bSlow is checked only at start. Overlapping slows each restore after 5 seconds to the
-		// speed saved by the latest hit.
+		// speed saved before the first of them.
 		if(bSlow)
 		{
 			yield return new WaitForSeconds(5);
@@ -723,8 +729,10 @@ public class Model_Enermy : MonoBehaviour {
 	IEnumerator ProcessRemoveItem()
 	{
 		// The AI must stop before un-flipping, or MonsterAI would flip the root back toward the
-		// target.
+		// target. A pending turn and the idle sounds stop with it.
 		StopCoroutine("MonsterAI");
+		StopCoroutine("ProcessTurn");
+		StopCoroutine("ProcessSound");
 		if(bHaveReward)
 		{
 			// The root is un-flipped so dropped items appear unmirrored. The spine child takes a
@@ -872,10 +880,12 @@ public class Model_Enermy : MonoBehaviour {
 	
 	public void DamageSlow_Turret()
 	{
-		// As in DamageSlow, the speed is saved first so that SlowCo restores it after 5 seconds.
-		saveSpeed = speed;
+		// As in DamageSlow, the speed before the first slow is saved so that SlowCo restores it
+		// after 5 seconds.
+		if(!bSlow)
+			saveSpeed = speed;
 		bSlow = true;
-		speed = speed * 0.5f;
+		speed = saveSpeed * 0.5f;
 		if(speed < 0.5f)
 			speed = 0.5f;
 		

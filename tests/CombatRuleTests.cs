@@ -74,6 +74,8 @@ public class CombatRuleTests
 		// MONSTER_32 walks about 1.16, MONSTER_11 about 0.79: half of it is under the 0.5 floor
 		Model_Enermy runner = Spawn(3, -2, 8), walker = Spawn(4, -2, 0);
 		float runnerSpeed = runner.speed, walkerSpeed = walker.speed;
+		// a second slow within the 5 s neither halves again nor keeps the halved speed
+		runner.DamageSlow();
 		runner.DamageSlow();
 		walker.DamageSlow();
 		Assert.Equal(runnerSpeed * 0.5f, runner.speed);

@@ -204,8 +204,12 @@ public class ProgressTests
 		ProgressPlay.Start();
 		Play.Do("call Controller_Game.SaveGameData");
 		Assert.Equal(1, PlayerPrefs.GetInt("ExistData"));
+		// a gorilla attacking when the player dies swings and roars once more, not every frame
+		Play.Spawn(Player.transform.position.x, Player.transform.position.y, 9);
+		Play.Do("wait 1");
 		int mark = Play.Log.Count;
 		Play.Do("call Model_Player.Damage 500", "wait 2.1");
+		Assert.Single(Play.Since(mark), l => l.StartsWith("sound: audioClipAttack"));
 		Assert.True(Play.Get<Controller_Player>().objDead.activeSelf);
 		Assert.Equal("STAGE 1 DAY 1", ProgressPlay.View.textDeadRecord.text);
 		Assert.Contains("gpgs: score 1 on YOUR_LEADERBOARD_ID", Play.Since(mark));
