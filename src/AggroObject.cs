@@ -55,7 +55,7 @@ public class AggroObject : MonoBehaviour
         myGameObject.GetComponent<Collider2D>().enabled = true;
 
         StartCoroutine(ProcessExplosionCo());
-        StartCoroutine(AggroMoveCo());
+        StartCoroutine("AggroMoveCo");
     }
 
     IEnumerator ProcessExplosionCo()
@@ -72,7 +72,7 @@ public class AggroObject : MonoBehaviour
         {
             for (int i = 0; i < 4; i++)
             {
-                myTransform.DOLocalRotate(new Vector3(0, 0, -360), 0.2f, RotateMode.LocalAxisAdd);
+                myTransform.DOLocalRotate(new Vector3(0, 0, 360), 0.2f, RotateMode.LocalAxisAdd);
                 yield return new WaitForSeconds(0.2f);
             }
         }
@@ -107,7 +107,7 @@ public class AggroObject : MonoBehaviour
 
         bMove = false;
         
-        StopCoroutine(AggroMoveCo());
+        StopCoroutine("AggroMoveCo");
 
         yield return new WaitForSeconds(1f);
 

@@ -325,8 +325,9 @@ public class Controller_Game : MonoBehaviour
 
         if (CheckClearDay())
         {
-            // Started by name so it can be stopped by name. It is also started again on every kill
-            // past the target, so several clear sequences can queue up.
+            // Started by name so it can be stopped by name: a kill past the target starts the
+            // sequence again instead of queueing a second one.
+            StopCoroutine("ProcessClearDay");
             StartCoroutine("ProcessClearDay");
         }
     }

@@ -30,6 +30,8 @@ public class GPGSManager
     // Sets the screenshot to use for cloud save entries
     public void CaptureScreenshot()
     {
+        if (mScreenImage != null)
+            Object.Destroy(mScreenImage);
         mScreenImage = new Texture2D(Screen.width, Screen.height);
         mScreenImage.ReadPixels(new Rect(0, 0, Screen.width, Screen.height), 0, 0);
         mScreenImage.Apply();
@@ -195,9 +197,12 @@ public class GPGSManager
         {
             Social.ReportScore(_score, LeaderboardId, (bool success) =>
             {
+                if (success)
+                {
+                    mHighestPostedScore = _score;
+                    PlayerPrefs.SetInt("mHighestPostedScore", _score);
+                }
             });
-            mHighestPostedScore = _score;
-            PlayerPrefs.SetInt("mHighestPostedScore", _score);
         }
         else
         {

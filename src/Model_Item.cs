@@ -97,6 +97,7 @@ public class Model_Item : MonoBehaviour
             colorText = new Color32(104, 104, 255, 255);
 
             textureItem.sprite = stageItemTextures[amount];
+            textItem.color = colorText;
         }
         else
         {
