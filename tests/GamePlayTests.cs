@@ -137,8 +137,9 @@ public class GamePlayTests
 		Assert.True(Assert.Single(Active(Pool("poolBullet"))).transform.position.x > 4);
 
 		// at 100 physics steps a second, frames staying at 50, a rifle bullet flies its 20 and a
-		// turret bullet its 15 a second: turret bullets 0.2 s apart stand 3 apart
-		p = NewRun(1, 2);
+		// turret bullet its 15 a second: turret bullets 0.2 s apart stand 3 apart (its first use
+		// fires two at once, so positions are taken once each)
+		NewRun(1, 2);
 		Time.fixedDeltaTime = 0.01f;
 		Play.Do("fire 0.02");
 		Transform shot = Assert.Single(Active(Pool("poolBullet"))).transform;
