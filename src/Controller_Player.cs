@@ -136,7 +136,7 @@ public class Controller_Player : MonoBehaviour
             // While any armor remains, armor takes 70% of the hit, truncated, and health takes the
             // rest. For 25 damage, armor loses 17 and health 8. The full 70% counts as absorbed
             // whatever armor was left.
-            int realDamagePoint = (int)((float)_value * 0.7f);
+            int realDamagePoint = (int)(_value * 0.7f);
             model.armor -= realDamagePoint;
 
             if (model.armor <= 0)
@@ -145,7 +145,7 @@ public class Controller_Player : MonoBehaviour
             }
             UpdateArmor(model.armor);
             model.ActionDamage();
-            _value -= (int)realDamagePoint;
+            _value -= realDamagePoint;
         }
 
         // Health stops at 0 and Death runs. UpdateHealth still refreshes the UI afterwards.
@@ -527,7 +527,6 @@ public class Controller_Player : MonoBehaviour
             {
                 Vector3 temp = model.transform.position;
 
-                temp = model.transform.position;
                 // The turret is placed 0.5 units in front of the player, facing the same way.
                 if (model.transform.localScale.x == -1)
                 {

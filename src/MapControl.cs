@@ -147,15 +147,13 @@ public class MapControl : MonoBehaviour
 
                 // Upper lane: y is between -1.9 and -1.46 at z 0.2. The lower lane below uses y
                 // between -3.37 and -2.9 at z -0.14. These z values order the two lanes in depth.
-                GameObject ob_item =
-                    (GameObject)Instantiate(objects[num], new Vector3(8.85f, UnityEngine.Random.Range(-1.9f, -1.46f), .2f), Quaternion.identity);
+                Instantiate(objects[num], new Vector3(8.85f, UnityEngine.Random.Range(-1.9f, -1.46f), .2f), Quaternion.identity);
             }
             else
             {
                 int num = UnityEngine.Random.Range(0, objects.Length);
 
-                GameObject ob_item =
-                    (GameObject)Instantiate(objects[num], new Vector3(8.85f, UnityEngine.Random.Range(-3.37f, -2.9f), -.14f), Quaternion.identity);
+                Instantiate(objects[num], new Vector3(8.85f, UnityEngine.Random.Range(-3.37f, -2.9f), -.14f), Quaternion.identity);
             }
 
         }
@@ -172,13 +170,11 @@ public class MapControl : MonoBehaviour
             // -0.14.
             if (num != 0)
             {
-                GameObject ob_car =
-                  (GameObject)Instantiate(objectCar[num], new Vector3(8.85f, 0f, -.14f), Quaternion.identity);
+                Instantiate(objectCar[num], new Vector3(8.85f, 0f, -.14f), Quaternion.identity);
             }
             else
             {
-                GameObject ob_car =
-                 (GameObject)Instantiate(objectCar[num], new Vector3(8.85f, 0f, .2f), Quaternion.identity);
+                Instantiate(objectCar[num], new Vector3(8.85f, 0f, .2f), Quaternion.identity);
             }
 
         }

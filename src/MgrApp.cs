@@ -114,9 +114,7 @@ public class MgrApp : Singleton<MgrApp> {
 		
 		
 		Dictionary<string, object> jsonAll = MiniJSON.Json.Deserialize(shopJsonString) as Dictionary<string, object>;
-		Dictionary<string, object> jsonData = new Dictionary<string, object>();
-
-		jsonData = jsonAll["gameData"] as Dictionary<string, object>;
+		Dictionary<string, object> jsonData = jsonAll["gameData"] as Dictionary<string, object>;
 		
 		string str;
 		object obj = null;

@@ -673,7 +673,6 @@ public class Model_Enermy : MonoBehaviour {
 		{
 			// An explosion kills outright by zeroing health. The death animation is a 50/50 pick
 			// between head and body.
-			int dmg = health;
 			health -= health;
 			if(health <= 0)
 			{

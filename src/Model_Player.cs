@@ -183,8 +183,7 @@ public class Model_Player : MonoBehaviour
         addHealth = (int)(originHealth * dbSystem._param5);
 
         dbSystem = Controller_Game.Instance.dbSystem.GetRow("UPGRADE_ARMOR");
-        float armor_Value = originArmor * dbSystem._param5;
-        addArmor = (int)armor_Value;
+        addArmor = (int)(originArmor * dbSystem._param5);
     }
 
     /// <summary>
@@ -365,7 +364,6 @@ public class Model_Player : MonoBehaviour
 
         // For weapon 2 the upgraded damage is scaled down per pellet after the upgrade is added.
         if ( indexMainWeapon == 2){
-            int oldDamage = attackDamage;
             attackDamage = originAttackDamage + statLevel[2] * addDamage;
             attackDamage = (int)(attackDamage * rateShotGun);
         }
