@@ -83,8 +83,6 @@ public class Model_Item : MonoBehaviour
 
     public void SetItem()
     {
-        float centerCityItemValue = Controller_Game.Instance.mgrEnermy.rateCityItem;
-        int weaponIndex = Controller_Game.Instance.player.model.indexMainWeapon;
         Model_Player player = Controller_Game.Instance.player.model;
 
         // A 30% roll for a stage item, taken only when the enemy manager allows one and
@@ -101,10 +99,9 @@ public class Model_Item : MonoBehaviour
         }
         else
         {
-            // Only the first four ItemType values can come out here, because 4 is excluded. Value
-            // 0 is treated as bullets.
+            // Only the first four ItemType values can come out here, because 4 is excluded.
             type = (ItemType)Random.Range(0, 4);
-            if ((int)type == 0)
+            if (type == ItemType.Bullet)
             {
                 // addMagazine 10 gives 10 to 19 bullets.
                 amount = Random.Range(player.addMagazine, (int)(player.addMagazine * 2.0f));
@@ -128,7 +125,7 @@ public class Model_Item : MonoBehaviour
             else if (type == ItemType.Armor)
             {
                 // addArmor 5 gives 5 to 49 armor.
-                amount = Random.Range((int)((float)player.addArmor), player.addArmor * 10);
+                amount = Random.Range(player.addArmor, player.addArmor * 10);
                 textItem.text = "ARMOR +" + amount.ToString();
                 colorText = new Color32(0, 107, 255, 255);
             }
@@ -152,7 +149,7 @@ public class Model_Item : MonoBehaviour
         // Collider and visuals go off before the effect is applied.
         SetEnable(false);
 
-        if ((int)type == 0)
+        if (type == ItemType.Bullet)
         {
             int amountBullet = Controller_Game.Instance.player.model.countBullet;
             amountBullet += amount;
