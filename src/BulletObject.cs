@@ -13,8 +13,8 @@ public class BulletObject : MonoBehaviour
     private bool bPistol;
     private bool bShotGun;
 
-    private float num_01;
-    private float num_02;
+    private float speedShotGunY;
+    private float speedShotGunX;
 
     private float endTime;
     private float startTime;
@@ -54,8 +54,8 @@ public class BulletObject : MonoBehaviour
             objBulletType[2].SetActive(true);
             objBulletType[3].SetActive(false);
 
-            num_01 = Random.Range(-speed * 0.2f, speed * 0.2f);
-            num_02 = Random.Range(speed * 0.7f, speed);
+            speedShotGunY = Random.Range(-speed * 0.2f, speed * 0.2f);
+            speedShotGunX = Random.Range(speed * 0.7f, speed);
         }
         else if (player.indexMainWeapon == 3)
         {
@@ -120,15 +120,15 @@ public class BulletObject : MonoBehaviour
             if ((bShotGun == true) && (bPistol == false))
             {
                 // 샷건
-                transform.Translate(Vector3.up * num_01 * Time.fixedDeltaTime);
+                transform.Translate(Vector3.up * speedShotGunY * Time.fixedDeltaTime);
 
                 if (bRight == true)
                 {
-                    transform.Translate(Vector3.right * num_02 * Time.fixedDeltaTime);
+                    transform.Translate(Vector3.right * speedShotGunX * Time.fixedDeltaTime);
                 }
                 else
                 {
-                    transform.Translate(Vector3.left * num_02 * Time.fixedDeltaTime);
+                    transform.Translate(Vector3.left * speedShotGunX * Time.fixedDeltaTime);
                 }
             }
             else

@@ -243,17 +243,17 @@ public class Controller_Game : MonoBehaviour
 
     public int CheckCityItem()
     {
-        var answer = 0;
+        var count = 0;
 
         for (var i = 0; i < StageItems.Length; i++)
         {
             if (StageItems[i])
             {
-                answer++;
+                count++;
             }
         }
 
-        return answer;
+        return count;
     }
 
     public void ClearCityItem()
@@ -276,23 +276,23 @@ public class Controller_Game : MonoBehaviour
         bDropCityItem = true;
         // The upper bound 5 is exclusive, so the roll is 0 to 4 and assumes StageItems has 5
         // entries.
-        var initValue = Random.Range(0, 5);
+        var index = Random.Range(0, 5);
 
-        if (StageItems[initValue] == false)
+        if (StageItems[index] == false)
         {
-            return initValue;
+            return index;
         }
         else
         {
             for (var i = 0; i < StageItems.Length; i++)
             {
-                initValue++;
-                if (initValue >= StageItems.Length)
-                    initValue = 0;
+                index++;
+                if (index >= StageItems.Length)
+                    index = 0;
 
-                if (StageItems[initValue] == false)
+                if (StageItems[index] == false)
                 {
-                    return initValue;
+                    return index;
                 }
             }
         }
@@ -414,9 +414,9 @@ public class Controller_Game : MonoBehaviour
     /// </summary>
     public bool CheckCoin(int _index)
     {
-        var initValue = 1000 + player.model.statLevel[_index] * 500;
+        var price = 1000 + player.model.statLevel[_index] * 500;
 
-        if (coin >= initValue)
+        if (coin >= price)
             return true;
         return false;
     }
@@ -431,11 +431,11 @@ public class Controller_Game : MonoBehaviour
             return;
         }
 
-        var initValue = 1000 + player.model.statLevel[0] * 500;
+        var price = 1000 + player.model.statLevel[0] * 500;
 
-        if (coin >= initValue)
+        if (coin >= price)
         {
-            coin -= initValue;
+            coin -= price;
             view.UpdateCoinText(coin);
             player.model.statLevel[0]++;
             // Health is rebuilt from the base value plus the level bonus, so an upgrade also
@@ -462,11 +462,11 @@ public class Controller_Game : MonoBehaviour
             return;
         }
 
-        var initValue = 1000 + player.model.statLevel[1] * 500;
+        var price = 1000 + player.model.statLevel[1] * 500;
 
-        if (coin >= initValue)
+        if (coin >= price)
         {
-            coin -= initValue;
+            coin -= price;
             view.UpdateCoinText(coin);
             player.model.statLevel[1]++;
             player.model.totalcountBullet = player.model.originBullet + player.model.statLevel[1] * player.model.addMagazine;
@@ -490,11 +490,11 @@ public class Controller_Game : MonoBehaviour
             return;
         }
 
-        var initValue = 1000 + player.model.statLevel[2] * 500;
+        var price = 1000 + player.model.statLevel[2] * 500;
 
-        if (coin >= initValue)
+        if (coin >= price)
         {
-            coin -= initValue;
+            coin -= price;
             view.UpdateCoinText(coin);
             player.model.statLevel[2]++;
 
@@ -527,11 +527,11 @@ public class Controller_Game : MonoBehaviour
     {
         // A full refill costs more in later cities. Example: city 3 costs 500 + 500*3 = 2000
         // coins.
-        var initValue = 500 + 500 * currentCity;
+        var price = 500 + 500 * currentCity;
 
-        if (coin >= initValue)
+        if (coin >= price)
         {
-            coin -= initValue;
+            coin -= price;
             view.UpdateCoinText(coin);
             player.UpdateBullet(player.model.totalcountBullet);
             view.UpdateUpgradeCoin();
@@ -553,11 +553,11 @@ public class Controller_Game : MonoBehaviour
             return;
         }
 
-        var initValue = 1000 + player.model.statLevel[4] * 500;
+        var price = 1000 + player.model.statLevel[4] * 500;
 
-        if (coin >= initValue)
+        if (coin >= price)
         {
-            coin -= initValue;
+            coin -= price;
             view.UpdateCoinText(coin);
             player.model.statLevel[4]++;
             player.model.totalArmor = player.model.originArmor + player.model.statLevel[4] * player.model.addArmor;

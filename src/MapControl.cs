@@ -143,17 +143,17 @@ public class MapControl : MonoBehaviour
             int pos = UnityEngine.Random.Range(0, 2);
             if(pos != 0)
             {
-                int num = UnityEngine.Random.Range(0, objects.Length);
+                int index = UnityEngine.Random.Range(0, objects.Length);
 
                 // Upper lane: y is between -1.9 and -1.46 at z 0.2. The lower lane below uses y
                 // between -3.37 and -2.9 at z -0.14. These z values order the two lanes in depth.
-                Instantiate(objects[num], new Vector3(8.85f, UnityEngine.Random.Range(-1.9f, -1.46f), .2f), Quaternion.identity);
+                Instantiate(objects[index], new Vector3(8.85f, UnityEngine.Random.Range(-1.9f, -1.46f), .2f), Quaternion.identity);
             }
             else
             {
-                int num = UnityEngine.Random.Range(0, objects.Length);
+                int index = UnityEngine.Random.Range(0, objects.Length);
 
-                Instantiate(objects[num], new Vector3(8.85f, UnityEngine.Random.Range(-3.37f, -2.9f), -.14f), Quaternion.identity);
+                Instantiate(objects[index], new Vector3(8.85f, UnityEngine.Random.Range(-3.37f, -2.9f), -.14f), Quaternion.identity);
             }
 
         }
@@ -163,18 +163,18 @@ public class MapControl : MonoBehaviour
     {
         while (true)
         {
-            int num = UnityEngine.Random.Range(0, objectCar.Length);
+            int index = UnityEngine.Random.Range(0, objectCar.Length);
             yield return new WaitForSeconds(UnityEngine.Random.Range(2f, 5f));
 
             // The prefab index also sets the depth: index 0 spawns at z 0.2, every other car at z
             // -0.14.
-            if (num != 0)
+            if (index != 0)
             {
-                Instantiate(objectCar[num], new Vector3(8.85f, 0f, -.14f), Quaternion.identity);
+                Instantiate(objectCar[index], new Vector3(8.85f, 0f, -.14f), Quaternion.identity);
             }
             else
             {
-                Instantiate(objectCar[num], new Vector3(8.85f, 0f, .2f), Quaternion.identity);
+                Instantiate(objectCar[index], new Vector3(8.85f, 0f, .2f), Quaternion.identity);
             }
 
         }

@@ -62,37 +62,37 @@ public class MgrApp : Singleton<MgrApp> {
 		if(gameData == null) gameData = new GameData();
 
 		int i = 0;
-        string shopJsonString = "{ ";
-		shopJsonString += "\"gameData\":"; 
-		shopJsonString += " {" + "\"gameData.state\":\"" + gameData.state.ToString() + "\"";
-		shopJsonString += ", \"gameData.currentDay\":\"" + gameData.currentDay.ToString() + "\"";
-		shopJsonString += ", \"gameData.currentCity\":\"" + gameData.currentCity.ToString() + "\"";
-		shopJsonString += ", \"gameData.indexMainWeaponType\":\"" + gameData.indexMainWeaponType.ToString() + "\"";
-		shopJsonString += ", \"gameData.indexSubWeaponType\":\"" + gameData.indexSubWeaponType.ToString() + "\"";
-		shopJsonString += ", \"gameData.coin\":\"" + gameData.coin.ToString() + "\"";
-		shopJsonString += ", \"gameData.health\":\"" + gameData.health.ToString() + "\"";
-		shopJsonString += ", \"gameData.bullet\":\"" + gameData.bullet.ToString() + "\"";
-		shopJsonString += ", \"gameData.armor\":\"" + gameData.armor.ToString() + "\"";
-		shopJsonString += ", \"gameData.hunger\":\"" + gameData.hunger.ToString() + "\"";
-		shopJsonString += ", \"gameData.bomb\":\"" + gameData.bomb.ToString() + "\"";
-		shopJsonString += ", \"gameData.sound\":\"" + gameData.sound.ToString() + "\"";
+        string jsonString = "{ ";
+		jsonString += "\"gameData\":"; 
+		jsonString += " {" + "\"gameData.state\":\"" + gameData.state.ToString() + "\"";
+		jsonString += ", \"gameData.currentDay\":\"" + gameData.currentDay.ToString() + "\"";
+		jsonString += ", \"gameData.currentCity\":\"" + gameData.currentCity.ToString() + "\"";
+		jsonString += ", \"gameData.indexMainWeaponType\":\"" + gameData.indexMainWeaponType.ToString() + "\"";
+		jsonString += ", \"gameData.indexSubWeaponType\":\"" + gameData.indexSubWeaponType.ToString() + "\"";
+		jsonString += ", \"gameData.coin\":\"" + gameData.coin.ToString() + "\"";
+		jsonString += ", \"gameData.health\":\"" + gameData.health.ToString() + "\"";
+		jsonString += ", \"gameData.bullet\":\"" + gameData.bullet.ToString() + "\"";
+		jsonString += ", \"gameData.armor\":\"" + gameData.armor.ToString() + "\"";
+		jsonString += ", \"gameData.hunger\":\"" + gameData.hunger.ToString() + "\"";
+		jsonString += ", \"gameData.bomb\":\"" + gameData.bomb.ToString() + "\"";
+		jsonString += ", \"gameData.sound\":\"" + gameData.sound.ToString() + "\"";
 
 		for (i = 0; i < 5; i++)
 		{ 
-			shopJsonString += ", \"gameData.cityItems[" + i.ToString() + "]\":\"" + gameData.cityItems[i].ToString() + "\"";
+			jsonString += ", \"gameData.cityItems[" + i.ToString() + "]\":\"" + gameData.cityItems[i].ToString() + "\"";
 		}
 		for (i = 0; i < 5; i++)
 		{ 
-			shopJsonString += ", \"gameData.statLevel[" + i.ToString() + "]\":\"" + gameData.statLevel[i].ToString() + "\"";
+			jsonString += ", \"gameData.statLevel[" + i.ToString() + "]\":\"" + gameData.statLevel[i].ToString() + "\"";
 		}
 		// The trailing comma before the final brace means the text must be read by a parser that
 		// tolerates it.
-		shopJsonString += "}, ";
-		shopJsonString += "}";
-		PlayerPrefs.SetString("GameData", shopJsonString);		
+		jsonString += "}, ";
+		jsonString += "}";
+		PlayerPrefs.SetString("GameData", jsonString);		
 		// ExistData follows state, so only a save of a game in progress offers Continue.
 		PlayerPrefs.SetInt("ExistData", gameData.state);
-		Debug.Log("SaveData " + shopJsonString);
+		Debug.Log("SaveData " + jsonString);
 	}
 
 	/// <summary>
@@ -103,17 +103,17 @@ public class MgrApp : Singleton<MgrApp> {
 	{
 		Debug.Log("LoadData");
 		if(gameData == null) gameData = new GameData();
-		string shopJsonString = PlayerPrefs.GetString("GameData","Empty");
+		string jsonString = PlayerPrefs.GetString("GameData","Empty");
 		
-		if(shopJsonString == "Empty")
+		if(jsonString == "Empty")
 		{
 			SaveData();
 			return;
 		}
-		Debug.Log(shopJsonString);
+		Debug.Log(jsonString);
 		
 		
-		Dictionary<string, object> jsonAll = MiniJSON.Json.Deserialize(shopJsonString) as Dictionary<string, object>;
+		Dictionary<string, object> jsonAll = MiniJSON.Json.Deserialize(jsonString) as Dictionary<string, object>;
 		Dictionary<string, object> jsonData = jsonAll["gameData"] as Dictionary<string, object>;
 		
 		string str;
