@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 using static Play;
 
-/// <summary>The rules jobs 13-18 rest on: damage, pistol fallback, hits, the wave list and drops.</summary>
+/// <summary>The rules a run rests on: damage, pistol fallback, hits, the wave list and drops.</summary>
 public class CombatRuleTests
 {
 	[Fact]

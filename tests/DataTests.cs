@@ -3,7 +3,7 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-/// <summary>"Make it build" item 5: the save through PlayerPrefs and the Google2u sheets read from src/Google2u/*.csv.</summary>
+/// <summary>The save through PlayerPrefs and the Google2u sheets read from src/Google2u/*.csv.</summary>
 public class DataTests
 {
 	/// <summary>Every GameData field as name=value, arrays included, so a field lost on the way is named.</summary>

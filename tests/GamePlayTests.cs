@@ -6,7 +6,7 @@ using UnityEngine.UI;
 using Xunit;
 using static Play;
 
-/// <summary>Jobs 12-18: a run in 03_GamePlay, driven by the start's commands.</summary>
+/// <summary>A run in 03_GamePlay, driven by the start's commands.</summary>
 public class GamePlayTests
 {
 	static string Text(string name) { return GameObject.Find(name).GetComponent<Text>().text; }

@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Jobs 10 and 11 (the intro scene) and 27 (the game's scenery).</summary>
+/// <summary>The intro scene and the game's scenery.</summary>
 public class IntroTests
 {
 	const string Caption = "2048 SEOUL. KOREA\nTHE DUTSKIRTS OF A CITY";
@@ -12,7 +12,7 @@ public class IntroTests
 	static int Count(string text) { return Play.Log.Count(line => line == text); }
 
 	/// <summary>
-	/// Job 10. CarControl.Start starts on the first frame (0.02 s) and loads 03_GamePlay 16.5 s
+	/// CarControl.Start starts on the first frame (0.02 s) and loads 03_GamePlay 16.5 s
 	/// later; TextAnimation waits 4 s, types one character (and one "intro_button" click) per 0.05 s
 	/// wait, which is three 0.02 s frames, then waits 2 s and fades the caption out over 1 s.
 	/// </summary>
@@ -44,7 +44,7 @@ public class IntroTests
 	}
 
 	/// <summary>
-	/// Job 11. Each layer's tiles move left by mapSpeed (0.5, 1, 2, 4, 8, 12) per second of fixed
+	/// Each layer's tiles move left by mapSpeed (0.5, 1, 2, 4, 8, 12) per second of fixed
 	/// steps; layer 6 passes -25.96 after 2.16 s and jumps 25.96 right of its partner. Roadside
 	/// objects appear at x 8.85 in the upper (y -1.9..-1.46, z 0.2) or lower lane (y -3.37..-2.9,
 	/// z -0.14), traffic at (8.85, 0) with z 0.2 for the first car prefab; Objects slide 18 per
@@ -114,7 +114,7 @@ public class IntroTests
 	}
 
 	/// <summary>
-	/// Job 27. The sign's Update rolls 0..2 each frame; its coroutine flickers the material's alpha
+	/// The sign's Update rolls 0..2 each frame; its coroutine flickers the material's alpha
 	/// to 0 with the spark on and always ends a flicker back at alpha 1 before the spark goes off.
 	/// Blood at y -2 sorts at depth 20 (particles 21), emits 30 per system, plays the Spine splash
 	/// and both scripts hand the object back to the pool after 3 s.

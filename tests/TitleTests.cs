@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 1-9: logo, title cut-scene, exit panel, weapon picker, start, continue, billing, Play Games.</summary>
+/// <summary>The logo, title cut-scene, exit panel, weapon picker, start, continue, billing, Play Games.</summary>
 public class TitleTests
 {
 	static TitleController Title() { return Play.Get<TitleController>(); }
